@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DataVerExe : MonoBehaviour
+{
+    public void ExeUpdata(string v)
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GUIButtonImage : UnityEngine.UI.Image
+{
+    private PolygonCollider2D ccollider;
+
+    public void Awake()
+    {
+        ccollider = GetComponent<PolygonCollider2D>();
+    }
+
+    //Image點擊範圍用Collider
+    public override bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
+    {
+        bool bHit = ccollider.OverlapPoint(screenPoint);
+        return bHit;
+    }
+}
