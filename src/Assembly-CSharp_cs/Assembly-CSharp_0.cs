@@ -463,7 +463,7 @@ public class GUIArmyAct : MonoBehaviour
 		double attackerLoss = (double)this.GOR.iSelectArmyNum * ((double)this.GOR.iBeSelectArmyPower / (double)this.GOR.iSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
 		if (this.GOR.iCityArmysNum[0] == 0L)
 		{
-			this.GOR.iCityArmysNum[0] = 1L;
+			this.GOR.iCityArmysNum[0] = 1;
 		}
 		double defenderLoss = (double)this.GOR.iCityArmysNum[0] * ((double)this.GOR.iSelectArmyPower / (double)this.GOR.iBeSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
 		for (int i = 0; i < 4; i++)

@@ -19,6 +19,12 @@ public partial class EvenMapUnit : MonoBehaviour
     private Vector3 vMouseCount;
     private Vector3 vdp;
 
+    //滑鼠位置(世界座標)
+    private void ConvertMousePos(out Vector3 vPos)
+    {
+        vPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+    }
+
     public void OnMouseDown()
     {
         ConvertMousePos(out vMouseDownPos);

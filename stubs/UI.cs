@@ -1,0 +1,160 @@
+// Stand-in for Unity UI (UnityEngine.UI) and its event system (UnityEngine.EventSystems): the controls'
+// state as the scripts read and write it. Nothing is drawn; the host prints the texts.
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = new Color(1, 1, 1, 1);
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+
+        public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
+        {
+            return true;
+        }
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = string.Empty;
+    }
+
+    public class Button : MonoBehaviour
+    {
+    }
+
+    public class Toggle : MonoBehaviour
+    {
+        public bool isOn;
+    }
+
+    public class Slider : MonoBehaviour
+    {
+        public float minValue;
+        float max = 1f;
+        float current;
+
+        public float maxValue
+        {
+            get { return max; }
+            set
+            {
+                max = value;
+                current = Mathf.Clamp(current, minValue, max);
+            }
+        }
+
+        public float value
+        {
+            get { return current; }
+            set { current = Mathf.Clamp(value, minValue, max); }
+        }
+    }
+
+    public class InputField : MonoBehaviour
+    {
+        public string text = string.Empty;
+    }
+
+    public class Dropdown : MonoBehaviour
+    {
+        public class OptionData
+        {
+            public string text;
+
+            public OptionData()
+            {
+            }
+
+            public OptionData(string text)
+            {
+                this.text = text;
+            }
+        }
+
+        public List<OptionData> options = new List<OptionData>();
+        public Text captionText = new Text();
+        int current;
+
+        // Setting the value shows that option's text in the caption.
+        public int value
+        {
+            get { return current; }
+            set
+            {
+                current = options.Count == 0 ? 0 : Math.Max(0, Math.Min(value, options.Count - 1));
+                if (options.Count > 0)
+                {
+                    captionText.text = options[current].text;
+                }
+            }
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public enum EventTriggerType
+    {
+        PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick
+    }
+
+    public class BaseEventData
+    {
+    }
+
+    public class EventTrigger : MonoBehaviour
+    {
+        public class TriggerEvent
+        {
+            readonly List<Action<BaseEventData>> listeners = new List<Action<BaseEventData>>();
+
+            public void AddListener(Action<BaseEventData> call)
+            {
+                listeners.Add(call);
+            }
+
+            public void Invoke(BaseEventData data)
+            {
+                foreach (Action<BaseEventData> call in listeners.ToArray())
+                {
+                    call(data);
+                }
+            }
+        }
+
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    // Hands the scene name to the host, which swaps the scene once the current command has finished.
+    public static class SceneManager
+    {
+        public static string requested;
+
+        public static void LoadScene(string sceneName)
+        {
+            requested = sceneName;
+        }
+    }
+}
