@@ -125,7 +125,7 @@ namespace UnityEngine
             get { return self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        internal bool InScene
+        public bool InScene
         {
             get
             {
@@ -170,6 +170,18 @@ namespace UnityEngine
         public Component[] GetComponents()
         {
             return components.ToArray();
+        }
+
+        // Calls that method, private ones included, on every script of this object that has it.
+        public void SendMessage(string methodName)
+        {
+            foreach (Component c in components.ToArray())
+            {
+                if (c is MonoBehaviour mb)
+                {
+                    mb.Send(methodName);
+                }
+            }
         }
 
         public T AddComponent<T>() where T : Component, new()
@@ -300,7 +312,7 @@ namespace UnityEngine
             }
             if (parent != null)
             {
-                t.parent = parent;
+                t.parentT = parent;
                 parent.children.Add(t);
             }
             foreach (Transform child in transform.children)
