@@ -600,10 +600,6 @@ namespace UnityEngine
                 RunStarts();
             }
             time = Math.Max(time, end);
-            if (queue.Count > 0 && stop != null && stop())
-            {
-                time = end;
-            }
         }
 
         // Runs until nothing is pending, at most max seconds of game time.
