@@ -197,11 +197,11 @@ public class GUIListItem : MonoBehaviour
 			i2 = GetArmyDataCity("Fighter", iCID);
 			i3 = GetArmyDataCity("Warship", iCID);
 			i4 = GetArmyDataCity("Submarine", iCID);
-			i5 = GetArmyDataMap("A", iCID);
-			i6 = GetArmyDataMap("R", iCID);
-			i7 = GetArmyDataMap("F", iCID);
-			i8 = GetArmyDataMap("N", iCID);
-			i9 = GetArmyDataMap("S", iCID);
+			i5 = GetArmyDataMap(GOR.ISE.dbReader["AArmamentID"].ToString(), iCID);
+			i6 = GetArmyDataMap(GOR.ISE.dbReader["RArmamentID"].ToString(), iCID);
+			i7 = GetArmyDataMap(GOR.ISE.dbReader["FArmamentID"].ToString(), iCID);
+			i8 = GetArmyDataMap(GOR.ISE.dbReader["NArmamentID"].ToString(), iCID);
+			i9 = GetArmyDataMap(GOR.ISE.dbReader["SArmamentID"].ToString(), iCID);
 			double dAI= Math.Round((i0+i5+(i1+i6)*10+(i2+i7)*100+(i3+i8)*1000+(i4+i9)*1000)*0.00001, 2);
 			GOR.POL.poolCountryInfoItemAI[z].transform.GetChild(9).GetComponent<Text>().text = Convert.ToString(dAI);
 			
