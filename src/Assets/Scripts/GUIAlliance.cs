@@ -269,7 +269,7 @@ public class GUIAlliance : MonoBehaviour
 			int iColorB=GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("ColorB"));
 			GOR.ISE.DBCN("INSERT INTO Country_Mode"+GOR.iGameMode+
 			"(CountryID,CountryN0,CountryN1,CountryN2,CountryN3,CountryN4,CountryN5,CountryN6,CountryN7,CountryN8,CountryN9,CountryN10,CountryN11,CountryN12,"+
-			"Policy,Money,LGDP,AGDP,IGDP,BGDP,AArmamentID,RArmamentID,FArmamentID,NArmamentID,SArmamentID,ColorR,ColorG,ColorB,Alliance"+
+			"Policy,Money,LGDP,AGDP,IGDP,BGDP,AArmamentID,RArmamentID,FArmamentID,NArmamentID,SArmamentID,ColorR,ColorG,ColorB,Alliance,Dominions"+
 			")"+
 			" VALUES"+" ("+
 			iSelectCountryID+",'"+
@@ -292,7 +292,7 @@ public class GUIAlliance : MonoBehaviour
 			GOR.ArmamentID[2]+","+
 			GOR.ArmamentID[3]+","+
 			GOR.ArmamentID[4]+","+
-			iColorR+","+iColorG+","+iColorB+","+iAlliance+")");
+			iColorR+","+iColorG+","+iColorB+","+iAlliance+","+GOR.iPlayerCountryID+")");
 			// 復原城市
 			GOR.ISE.DBCR2("SELECT CityID FROM Map_Source where CountryID="+iSelectCountryID);
 			while(GOR.ISE.dbReader2.Read())
