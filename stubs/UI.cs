@@ -28,7 +28,14 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public string text = string.Empty;
+        string m_Text = string.Empty;
+
+        // Unity's setter keeps "" for null.
+        public string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? string.Empty; }
+        }
     }
 
     public class Button : MonoBehaviour
