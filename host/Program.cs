@@ -411,7 +411,7 @@ public static class Display
         switch (field)
         {
             case 1:
-                return " = \"" + value.Replace("\n", "\\n") + "\"";
+                return " = \"" + (value ?? string.Empty).Replace("\n", "\\n") + "\"";
             case 2:
                 return " = <" + value + ">";
             case 3:

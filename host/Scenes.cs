@@ -380,6 +380,14 @@ public static class Scenes
             pair[0].maxValue = power;
             pair[1].maxValue = defense;
         }
+        // The deploy sliders' value-changed events call GUIMapBuild's slider handlers.
+        GUIMapBuild build = Get<GUIMapBuild>();
+        build.slider_cityArmyMoveChoiceNumber.onValueChanged.AddListener(v => build.CityArmyMoveSliderNumber());
+        for (int t = 0; t < 5; t++)
+        {
+            int k = t;
+            build.slider_TransportArmamet[k].onValueChanged.AddListener(v => build.CityArmyTransportSliderNumber(k));
+        }
         GUIMilCommand mil = Get<GUIMilCommand>();
         for (int n = 0; n < 7; n++)
         {

@@ -52,14 +52,43 @@ namespace UnityEngine.UI
             set
             {
                 max = value;
-                current = Mathf.Clamp(current, minValue, max);
+                this.value = current;
             }
         }
 
+        // As Unity: a value changed by a person or by code raises onValueChanged (the scene wires its handler).
         public float value
         {
             get { return current; }
-            set { current = Mathf.Clamp(value, minValue, max); }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, max);
+                if (v != current)
+                {
+                    current = v;
+                    onValueChanged.Invoke(v);
+                }
+            }
+        }
+
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        public class SliderEvent
+        {
+            readonly List<Action<float>> listeners = new List<Action<float>>();
+
+            public void AddListener(Action<float> call)
+            {
+                listeners.Add(call);
+            }
+
+            public void Invoke(float v)
+            {
+                foreach (Action<float> call in listeners.ToArray())
+                {
+                    call(v);
+                }
+            }
         }
     }
 
