@@ -40,6 +40,7 @@ public static class Scenes
     static readonly HashSet<string> inactive = new HashSet<string>
     {
         "goColFullScreen", "goUILoading", "LoadingSlider", "sp_rangeRader", "goPtc_explode_01",
+        "btnPassWord", "text_pass", // CFS's code panel, hidden until ShowPassBtn shows it
     };
 
     public static string SaveFolder
