@@ -199,6 +199,10 @@ public class Commands
             Vector3 v = new Vector3(float.Parse(xy[0]), float.Parse(xy[1]), 0);
             return t == typeof(Vector2) ? (object)(Vector2)v : v;
         }
+        if (t.IsEnum)
+        {
+            return Enum.Parse(t, s);
+        }
         if (!t.IsValueType && (s == "null" || s == "-"))
         {
             return null;
