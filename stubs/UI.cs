@@ -80,22 +80,8 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged = new SliderEvent();
 
-        public class SliderEvent
+        public class SliderEvent : UnityEngine.Events.UnityEvent<float>
         {
-            readonly List<Action<float>> listeners = new List<Action<float>>();
-
-            public void AddListener(Action<float> call)
-            {
-                listeners.Add(call);
-            }
-
-            public void Invoke(float v)
-            {
-                foreach (Action<float> call in listeners.ToArray())
-                {
-                    call(v);
-                }
-            }
         }
     }
 
@@ -140,6 +126,27 @@ namespace UnityEngine.UI
     }
 }
 
+namespace UnityEngine.Events
+{
+    public class UnityEvent<T>
+    {
+        readonly List<Action<T>> listeners = new List<Action<T>>();
+
+        public void AddListener(Action<T> call)
+        {
+            listeners.Add(call);
+        }
+
+        public void Invoke(T arg)
+        {
+            foreach (Action<T> call in listeners.ToArray())
+            {
+                call(arg);
+            }
+        }
+    }
+}
+
 namespace UnityEngine.EventSystems
 {
     public enum EventTriggerType
@@ -153,22 +160,8 @@ namespace UnityEngine.EventSystems
 
     public class EventTrigger : MonoBehaviour
     {
-        public class TriggerEvent
+        public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData>
         {
-            readonly List<Action<BaseEventData>> listeners = new List<Action<BaseEventData>>();
-
-            public void AddListener(Action<BaseEventData> call)
-            {
-                listeners.Add(call);
-            }
-
-            public void Invoke(BaseEventData data)
-            {
-                foreach (Action<BaseEventData> call in listeners.ToArray())
-                {
-                    call(data);
-                }
-            }
         }
 
         public class Entry
