@@ -332,7 +332,9 @@ public class Commands
             string[] old = before.TryGetValue(kv.Key, out string[] o) ? o : none;
             string name = Display.Name(kv.Key);
             string[] now = kv.Value;
-            if (now[0] != (old[0] ?? "off"))
+            Transform parent = kv.Key.transform.parent;
+            bool partOfNew = old == none && parent != null && !before.ContainsKey(parent.gameObject);
+            if (now[0] != (old[0] ?? "off") && !partOfNew)
             {
                 output.WriteLine(name + " " + now[0]);
             }
