@@ -86,7 +86,6 @@ namespace UnityEngine
         // Objects of the loaded scene; prefab templates are not part of it.
         internal static readonly List<GameObject> scene = new List<GameObject>();
         public static bool loading;
-        public static Action<GameObject, bool> activeChanged;
 
         public string tag = "Untagged";
         public bool isPrefab;
@@ -145,10 +144,6 @@ namespace UnityEngine
                 return;
             }
             self = value;
-            if (activeChanged != null)
-            {
-                activeChanged(this, value);
-            }
             if (value)
             {
                 Activate();
@@ -165,11 +160,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public Component[] GetComponents()
-        {
-            return components.ToArray();
         }
 
         // Calls that method, private ones included, on every script of this object that has it.
@@ -397,7 +387,6 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
     }
 
     public class MonoBehaviour : Behaviour
@@ -453,19 +442,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Clock.Cancel(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message)
-        {
-            Console.WriteLine(message);
         }
     }
 

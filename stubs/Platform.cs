@@ -108,11 +108,6 @@ namespace UnityEngine
             return values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
         }
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static void SetInt(string key, int value)
         {
             Load();
@@ -126,12 +121,6 @@ namespace UnityEngine
             return values.TryGetValue(key, out string v) ? v : defaultValue;
         }
 
-        public static void SetString(string key, string value)
-        {
-            Load();
-            values[key] = value;
-            Save();
-        }
     }
 
     public static class Screen
@@ -144,7 +133,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public Vector3 center;
         static Camera mainCamera;
 
         public static Camera main
@@ -155,7 +143,7 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
             float unit = Screen.height / (2f * orthographicSize);
-            return new Vector3(center.x + (p.x - Screen.width / 2f) / unit, center.y + (p.y - Screen.height / 2f) / unit, 0);
+            return new Vector3((p.x - Screen.width / 2f) / unit, (p.y - Screen.height / 2f) / unit, 0);
         }
     }
 
@@ -278,13 +266,8 @@ namespace UnityEngine
         public string text;
     }
 
-    public class AudioClip : Object
-    {
-    }
-
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         bool playing;
 
         public bool isPlaying
