@@ -85,7 +85,7 @@ public class TurnTests
         EndMonth(gor);
         Assert.True(gor.ui_gameOver.activeSelf);
         Assert.False(gor.ui_gameWin.activeSelf);
-        Assert.Equal(0, PlayerPrefs.GetInt("PlayerCountryID"));
+        Assert.Equal(0, PlayerPrefs.GetInt("PlayerCountryID", -1));
         Assert.Equal(0, Game.Long("SELECT count(*) FROM Country_Mode0 WHERE CountryID=4"));
 
         gor = Game.NewGame("Dovland");
