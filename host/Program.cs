@@ -148,7 +148,7 @@ public class Commands
                 }
                 break;
             case "show":
-                Show();
+                Show(true);
                 break;
             default:
                 throw new ArgumentException("unknown command " + w[0]);
@@ -355,8 +355,8 @@ public class Commands
         }
     }
 
-    // The whole screen: every active object's texts and pictures.
-    public void Show()
+    // The whole screen: every active object's texts and pictures, and the script fields' objects shown.
+    public void Show(bool controls = false)
     {
         foreach (GameObject go in GameObject.SceneObjects())
         {
@@ -371,6 +371,11 @@ public class Commands
                 {
                     output.WriteLine(Display.Name(go) + Display.Format(i, state[i]));
                 }
+            }
+            // A control or panel of its own (a field of a script) that shows no text: it is on screen.
+            if (controls && state[1] == null && state[2] == null && state[3] == null && state[4] == null && go.transform.parent?.parent == null && go.name.Contains('.'))
+            {
+                output.WriteLine(Display.Name(go) + " on");
             }
         }
     }
