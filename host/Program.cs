@@ -59,6 +59,11 @@ public class Commands
     public void LoadScene(string name)
     {
         Scenes.Load(name);
+        Loaded(name);
+    }
+
+    void Loaded(string name)
+    {
         output.WriteLine("scene " + name);
         before = Snapshot();
         Show();
@@ -86,18 +91,14 @@ public class Commands
         }
         Clock.RunStarts();
         PrintChanges();
-        string next = UnityEngine.SceneManagement.SceneManager.requested;
-        UnityEngine.SceneManagement.SceneManager.requested = null;
-        if (next != null)
+        string next = Scenes.Follow();
+        if (next != null && next.StartsWith("missing "))
         {
-            if (next == "Start" || next == "Main")
-            {
-                LoadScene(next);
-            }
-            else
-            {
-                output.WriteLine("scene " + next + " couldn't be loaded: it is not in the build");
-            }
+            output.WriteLine("scene " + next.Substring(8) + " couldn't be loaded: it is not in the build");
+        }
+        else if (next != null)
+        {
+            Loaded(next);
         }
     }
 
