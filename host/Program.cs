@@ -58,15 +58,24 @@ public class Commands
 
     public void LoadScene(string name)
     {
-        Scenes.Load(name);
+        Guard(() => Scenes.Load(name));
         Loaded(name);
     }
 
     void Loaded(string name)
     {
+        // As Unity: an exception in one Start is logged and the other Starts still run.
+        while (!Guard(Clock.RunStarts))
+        {
+        }
         output.WriteLine("scene " + name);
         before = Snapshot();
         Show();
+        // What the scene held hidden and its scripts showed as they started.
+        foreach (GameObject go in Scenes.Hidden.Where(g => g.InScene && g.activeSelf))
+        {
+            output.WriteLine(Display.Name(go) + " on");
+        }
     }
 
     public void Run(string line)
@@ -77,9 +86,30 @@ public class Commands
             return;
         }
         before = Snapshot();
+        Guard(() => Execute(words));
+        while (!Guard(Clock.RunStarts))
+        {
+        }
+        PrintChanges();
+        string next = UnityEngine.SceneManagement.SceneManager.requested;
+        Guard(() => next = Scenes.Follow());
+        if (next != null && next.StartsWith("missing "))
+        {
+            output.WriteLine("scene " + next.Substring(8) + " couldn't be loaded: it is not in the build");
+        }
+        else if (next != null)
+        {
+            Loaded(next);
+        }
+    }
+
+    // Runs one step; an exception is printed as one error line, as Unity logs it, and the game goes on.
+    bool Guard(Action step)
+    {
         try
         {
-            Execute(words);
+            step();
+            return true;
         }
         catch (TargetInvocationException e) when (e.InnerException != null)
         {
@@ -89,17 +119,7 @@ public class Commands
         {
             output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
         }
-        Clock.RunStarts();
-        PrintChanges();
-        string next = Scenes.Follow();
-        if (next != null && next.StartsWith("missing "))
-        {
-            output.WriteLine("scene " + next.Substring(8) + " couldn't be loaded: it is not in the build");
-        }
-        else if (next != null)
-        {
-            Loaded(next);
-        }
+        return false;
     }
 
     void Execute(List<string> w)

@@ -43,6 +43,9 @@ public static class Scenes
         "btnPassWord", "text_pass", // CFS's code panel, hidden until ShowPassBtn shows it
     };
 
+    // The objects the scene holds hidden, before its scripts wake.
+    public static readonly HashSet<GameObject> Hidden = new HashSet<GameObject>();
+
     public static string SaveFolder
     {
         get { return Application.persistentDataPath; }
@@ -92,6 +95,14 @@ public static class Scenes
             BuildMain();
         }
         GameObject.loading = false;
+        Hidden.Clear();
+        foreach (GameObject go in GameObject.SceneObjects())
+        {
+            if (!go.activeSelf)
+            {
+                Hidden.Add(go);
+            }
+        }
         foreach (GameObject go in GameObject.SceneObjects())
         {
             if (go.transform.parent == null)

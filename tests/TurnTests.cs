@@ -101,6 +101,22 @@ public class TurnTests
         Assert.Equal("1914-02", Game.Scalar("SELECT strftime('%Y-%m',Date) FROM System WHERE ModeID=0"));
     }
 
+    // J4: the slot of a lost game opens Main with the game over shown.
+    [Fact]
+    public void ALostGameLoadsWithTheGameOver()
+    {
+        GOR gor = Game.NewGame("Dovland");
+        gor.ISE.DBCN("UPDATE Map_Mode0 SET CountryID=5 WHERE CountryID=4");
+        EndMonth(gor);
+        gor.SYS.LoadMenu(1);
+        Assert.Equal("Start", Scenes.Follow());
+        IniStart ini = Scenes.Get<IniStart>();
+        ini.LoadGameInfo();
+        ini.LoadGame(0);
+        Assert.Equal("Main", Scenes.Follow());
+        Assert.True(Scenes.Get<GOR>().ui_gameOver.activeSelf);
+    }
+
     // J23/J24: in observe mode one month follows another until the observer stops them.
     [Fact]
     public void ObserveModeRunsMonthAfterMonthUntilStopped()

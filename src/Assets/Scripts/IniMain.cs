@@ -20,6 +20,7 @@ public class IniMain : MonoBehaviour
 
         //稅收比例
         GOR.GUIPolicy.IniCount();
+        GOR.SYS.GameStatus();
         GOR.MAP.IniMapPosPlayer();
         IniDataPlay();
     }
