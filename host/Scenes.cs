@@ -56,7 +56,8 @@ public static class Scenes
     {
         Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
         string db = Path.Combine(Application.dataPath, "assets", "Data8.db");
-        if (File.Exists(db))
+        string sql = Path.Combine(AppContext.BaseDirectory, "Data8.sql");
+        if (File.Exists(db) && File.GetLastWriteTimeUtc(db) >= File.GetLastWriteTimeUtc(sql))
         {
             return;
         }
@@ -68,12 +69,12 @@ public static class Scenes
             c.Open();
             using (SqliteCommand cmd = c.CreateCommand())
             {
-                cmd.CommandText = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data8.sql"));
+                cmd.CommandText = File.ReadAllText(sql);
                 cmd.ExecuteNonQuery();
             }
         }
         SqliteConnection.ClearAllPools();
-        File.Move(tmp, db);
+        File.Move(tmp, db, true);
     }
 
     // Loads a scene as Unity does: the old one unloaded, objects created, fields filled, then Awake and Start.

@@ -72,7 +72,7 @@ public class MapTests
         Assert.Equal("Ostton", Label(capital));
         Assert.Equal("flag 4", capital.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(0, capital.transform.position.x, 3);
-        GameObject army = Icon("1", false);
+        GameObject army = Icon("1001", false);
         Assert.Equal("A12000\nLv1", Label(army));
         Assert.Equal((2800 - 2843) * 2 / 100f, army.transform.position.x, 3);
         Assert.Equal((1558 - 1598) * 2 / 100f, army.transform.position.y, 3);
@@ -107,11 +107,11 @@ public class MapTests
             Assert.Equal(x, map.fMapX);
         }
         Assert.Equal("x2", map.textScale.text);
-        Sql("UPDATE MapArmy_Mode0 SET Action=1 WHERE ID=1");
+        Sql("UPDATE MapArmy_Mode0 SET Action=1 WHERE ID=1001");
         map.PosMapArea(1);
         map.IniArmyPosPlayer();
         Assert.Equal(2982, map.fMapX);
-        Assert.NotNull(Icon("2", false));
+        Assert.NotNull(Icon("1002", false));
         // A tile held by one country takes its colour, a shared one stays pale.
         Sql("UPDATE Map_Mode0 SET CountryID=4 WHERE DomainBig=1");
         map.SetBoolMapColor();
@@ -280,7 +280,7 @@ public class MapTests
     {
         GOR gor = Game.NewGame("Dovland");
         GUIArmyAct act = Scenes.Get<GUIArmyAct>();
-        Click("1", false);
+        Click("1001", false);
         Assert.Equal(2, gor.iMapMode);
         Assert.True(gor.sp_rangeRader.activeSelf);
         Dbl(2800, 1800);
@@ -288,18 +288,41 @@ public class MapTests
         Dbl(2800, 1640);
         Assert.True(gor.btn_actEditDBlclickTrue.activeSelf);
         act.ExeDblclick();
-        Assert.Equal("2800 1640 1", Game.Scalar("SELECT CAST(round(x_axis) AS INT)||' '||CAST(round(y_axis) AS INT)||' '||Action FROM MapArmy_Mode0 WHERE ID=1"));
-        Assert.Null(Icon("1", false));
-        Click("2", false);
+        Assert.Equal("2800 1640 1", Game.Scalar("SELECT CAST(round(x_axis) AS INT)||' '||CAST(round(y_axis) AS INT)||' '||Action FROM MapArmy_Mode0 WHERE ID=1001"));
+        Assert.Null(Icon("1001", false));
+        Click("1002", false);
         gor.MAP.ActEditQuit();
         Assert.Equal(0, gor.iMapMode);
         Assert.False(gor.sp_rangeRader.activeSelf);
         Assert.True(gor.MAP.goPlayerFreeArmy.activeSelf);
-        Click("2", false);
+        Click("1002", false);
         act.AmryStandby();
-        Assert.Equal(1, Game.Long("SELECT Action FROM MapArmy_Mode0 WHERE ID=2"));
-        Assert.Null(Icon("2", false));
+        Assert.Equal(1, Game.Long("SELECT Action FROM MapArmy_Mode0 WHERE ID=1002"));
+        Assert.Null(Icon("1002", false));
         Assert.False(gor.MAP.goPlayerFreeArmy.activeSelf);
+    }
+
+    // J12 on an army deployed last month: its own icon is marked, no city's icon of the same number.
+    [Fact]
+    public void StandbyMarksTheArmysOwnIcon()
+    {
+        GOR gor = Game.NewGame("Dovland");
+        Click("8");
+        gor.GUIMapBuild.UIChange(3);
+        gor.GUIMapBuild.ToggleArmyTransportAdd(0);
+        gor.GUIMapBuild.CityArmyMoveRangeRaderShow();
+        Dbl(2900, 1680);
+        Scenes.Get<GUIArmyAct>().ExeDblclick();
+        Random.InitState(7);
+        gor.AIOperation.Operation();
+        Clock.RunUntilIdle(60);
+        string id = Game.Scalar("SELECT max(ID) FROM MapArmy_Mode0 WHERE CityID=8").ToString();
+        Click(id, false);
+        Scenes.Get<GUIArmyAct>().AmryStandby();
+        Assert.Equal(1, Game.Long("SELECT Action FROM MapArmy_Mode0 WHERE ID=" + id));
+        Assert.Null(Icon(id, false));
+        Assert.NotNull(Icon("Over", false));
+        Assert.Null(Icon("Over"));
     }
 
     [Fact]
@@ -307,13 +330,13 @@ public class MapTests
     {
         GOR gor = Game.NewGame("Dovland");
         GUIArmyAct act = Scenes.Get<GUIArmyAct>();
-        Click("2", false);
+        Click("1002", false);
         Click("9");
         Assert.Equal("Garrison", gor.text_actEditClickTrue.text);
         act.ExeClick();
         Assert.Equal(2616 + 1500, Game.Long("SELECT Armor FROM Map_Mode0 WHERE CityID=9"));
-        Assert.Equal(0, Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE ID=2"));
-        Click("1", false);
+        Assert.Equal(0, Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE ID=1002"));
+        Click("1001", false);
         Click("12");
         Assert.Equal(gor.LangSystem.ArmyMNoWay[0], gor.text_msg.text);
         Assert.False(gor.btn_actEditClickTrue.activeSelf);
@@ -322,14 +345,14 @@ public class MapTests
         Random.InitState(3);
         act.ExeClick();
         Assert.True(Game.Long("SELECT Army FROM Map_Mode0 WHERE CityID=10") < 21189);
-        Assert.True(Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=1 AND Action=1") < 12000);
+        Assert.True(Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=1001 AND Action=1") < 12000);
         Assert.Equal(5, Game.Long("SELECT Policy FROM Country_Mode0 WHERE CountryID=5"));
         // Eskmark down to its last, weak city: taken, and the country is gone.
         Sql("UPDATE Map_Mode0 SET CountryID=4 WHERE CountryID=5 AND CityID!=10");
         Sql("UPDATE Map_Mode0 SET Army=10,Armor=0,Fighter=0 WHERE CityID=10");
-        Sql("UPDATE MapArmy_Mode0 SET Action=0 WHERE ID=1");
+        Sql("UPDATE MapArmy_Mode0 SET Action=0 WHERE ID=1001");
         gor.MAP.ReBuildMap();
-        Click("1", false);
+        Click("1001", false);
         Click("10");
         Random.InitState(3);
         act.ExeClick();
@@ -344,23 +367,23 @@ public class MapTests
     {
         GOR gor = Game.NewGame("Dovland");
         GUIArmyAct act = Scenes.Get<GUIArmyAct>();
-        Sql("UPDATE MapArmy_Mode0 SET x_axis=2890,y_axis=1530 WHERE ID=4");
+        Sql("UPDATE MapArmy_Mode0 SET x_axis=2890,y_axis=1530 WHERE ID=1004");
         gor.MAP.ReBuildMap();
-        Click("1", false);
-        Click("4", false);
+        Click("1001", false);
+        Click("1004", false);
         Assert.Equal("Attack", gor.text_actEditClickTrue.text);
         Random.InitState(3);
         act.ExeClick();
-        long attacker = Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=1");
-        long defender = Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=4");
+        long attacker = Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=1001");
+        long defender = Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=1004");
         Assert.True(attacker < 12000 && defender < 9000);
-        Assert.Equal("A" + defender + "\nLv1", Label(Icon("4", false)));
-        Sql("UPDATE MapArmy_Mode0 SET Number=1 WHERE ID=4");
-        Click("2", false);
-        Click("4", false);
+        Assert.Equal("A" + defender + "\nLv1", Label(Icon("1004", false)));
+        Sql("UPDATE MapArmy_Mode0 SET Number=1 WHERE ID=1004");
+        Click("1002", false);
+        Click("1004", false);
         Random.InitState(3);
         act.ExeClick();
-        Assert.Equal(0, Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE ID=4"));
-        Assert.Null(Icon("4", false));
+        Assert.Equal(0, Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE ID=1004"));
+        Assert.Null(Icon("1004", false));
     }
 }

@@ -47,7 +47,7 @@ public class TurnTests
         Assert.True(gor.MAP.goPlayerFreeArmy.activeSelf);
         Assert.Equal(5, Game.Long("SELECT AArmamentID FROM Country_Mode0 WHERE CountryID=9"));
         Assert.True(Game.Long("SELECT Money FROM Country_Mode0 WHERE CountryID=9") < 810198);
-        Assert.True(Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=3") < 15000);
+        Assert.True(Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=1003") < 15000);
         Assert.True(Game.Long("SELECT count(*) FROM MapArmy_Mode0") > 8);
         Assert.Contains("Istrania Attack Helistan Gralmoor City", Rows(gor));
         Assert.False(gor.ui_msgPolicyInfo.activeSelf);
@@ -71,7 +71,7 @@ public class TurnTests
         Assert.Equal(9, Game.Long("SELECT CountryID FROM Map_Mode0 WHERE CityID=15"));
         Assert.Equal(2, Game.Long("SELECT Alliance FROM Map_Mode0 WHERE CityID=15"));
         Assert.True(Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE CountryID=9 AND CityID=15") > 0);
-        Assert.Equal(0, Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE ID=3 OR CountryID=8"));
+        Assert.Equal(0, Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE ID=1003 OR CountryID=8"));
         Assert.Equal(0, Game.Long("SELECT count(*) FROM Country_Mode0 WHERE CountryID=8"));
         Assert.Contains("Istrania Attack Helistan Gralmoor City,taken", Rows(gor));
     }
