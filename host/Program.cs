@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using I2.Loc;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -50,6 +51,7 @@ public class Commands
 {
     readonly TextWriter output;
     Dictionary<GameObject, string[]> before = new Dictionary<GameObject, string[]>();
+    string language = SetLanguage.Current;
 
     public Commands(TextWriter output)
     {
@@ -71,6 +73,7 @@ public class Commands
         output.WriteLine("scene " + name);
         before = Snapshot();
         Show();
+        PrintLanguage();
         // What the scene held hidden and its scripts showed as they started.
         foreach (GameObject go in Scenes.Hidden.Where(g => g.InScene && g.activeSelf))
         {
@@ -152,7 +155,12 @@ public class Commands
                 unit.OnMouseDrag();
                 break;
             case "press":
-                EventTrigger trigger = Object(w[1]).GetComponent<EventTrigger>() ?? throw new ArgumentException("no button " + w[1]);
+                GameObject pressed = Object(w[1]);
+                if (!pressed.activeInHierarchy)
+                {
+                    throw new ArgumentException(w[1] + " is not on screen");
+                }
+                EventTrigger trigger = pressed.GetComponent<EventTrigger>() ?? throw new ArgumentException("no button " + w[1]);
                 foreach (EventTrigger.Entry e in trigger.triggers.Where(e => e.eventID == EventTriggerType.PointerClick).ToList())
                 {
                     e.callback.Invoke(new BaseEventData());
@@ -273,6 +281,11 @@ public class Commands
     // A click released on a map icon: OnMouseUp of its collider child.
     static void Click(string kind, string id)
     {
+        // The scripts show this full-screen collider over the map while a panel or an order is up.
+        if (Scenes.Get<GOR>().goColFullScreen.activeInHierarchy)
+        {
+            throw new ArgumentException("the map is covered by GOR.goColFullScreen");
+        }
         foreach (GameObject unit in Scenes.Get<MAP>().go_mapUnit)
         {
             for (int i = 0; i < unit.transform.childCount; i++)
@@ -345,8 +358,19 @@ public class Commands
         return s;
     }
 
+    // The language I2 Localization took (SetLanguage.ApplyLanguage), when it changed.
+    void PrintLanguage()
+    {
+        if (SetLanguage.Current != language)
+        {
+            language = SetLanguage.Current;
+            output.WriteLine("language " + language);
+        }
+    }
+
     void PrintChanges()
     {
+        PrintLanguage();
         string[] none = new string[Display.Fields];
         foreach (KeyValuePair<GameObject, string[]> kv in Snapshot())
         {
