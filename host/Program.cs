@@ -66,10 +66,7 @@ public class Commands
 
     void Loaded(string name)
     {
-        // As Unity: an exception in one Start is logged and the other Starts still run.
-        while (!Guard(Clock.RunStarts))
-        {
-        }
+        RunStarts();
         output.WriteLine("scene " + name);
         before = Snapshot();
         Show();
@@ -90,9 +87,7 @@ public class Commands
         }
         before = Snapshot();
         Guard(() => Execute(words));
-        while (!Guard(Clock.RunStarts))
-        {
-        }
+        RunStarts();
         PrintChanges();
         string next = UnityEngine.SceneManagement.SceneManager.requested;
         Guard(() => next = Scenes.Follow());
@@ -123,6 +118,14 @@ public class Commands
             output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
         }
         return false;
+    }
+
+    // As Unity: an exception in one Start is logged and the other Starts still run.
+    void RunStarts()
+    {
+        while (!Guard(Clock.RunStarts))
+        {
+        }
     }
 
     void Execute(List<string> w)

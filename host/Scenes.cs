@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using I2.Loc;
 using Mono.Data.Sqlite;
@@ -97,13 +98,7 @@ public static class Scenes
         }
         GameObject.loading = false;
         Hidden.Clear();
-        foreach (GameObject go in GameObject.SceneObjects())
-        {
-            if (!go.activeSelf)
-            {
-                Hidden.Add(go);
-            }
-        }
+        Hidden.UnionWith(GameObject.SceneObjects().Where(go => !go.activeSelf));
         foreach (GameObject go in GameObject.SceneObjects())
         {
             if (go.transform.parent == null)
