@@ -254,6 +254,7 @@ public class AIWar : MonoBehaviour
 				int ECouID = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("CountryID"));
 				if (CouID == ECouID || (CAlliance != 0 && CAlliance == EAlliance)) {
 					Enemy1 = 0;
+					Enemy2 = 0;
 				}
 			}
 			if (Enemy1 == 0 && Enemy2 != 0) {

@@ -152,16 +152,19 @@ public class GovernmentTests
     }
 
     // The invite button asks, the loading animation's end decides: refused (wait five years) or joined.
+    // The chance rests on the player's own armaments, not on the first listed country's (Belia's later infantry and tanks).
     [Fact]
     public void InvitationRefusedOrAccepted()
     {
         GOR gor = Game.NewGame("Dovland");
+        gor.ISE.DBCN("UPDATE Country_Mode0 SET AArmamentID=2,RArmamentID=7 WHERE CountryID=2");
         GUIListItem list = Scenes.Get<GUIListItem>();
         Scenes.Get<GUIAlliance>().AllianceInvitation();
         Assert.Equal("1/7", list.text_pageAI.text);
         GameObject row = gor.POL.poolCountryInfoItemAI[0];
         Assert.Equal("Belia", Cell(row, 7));
         Assert.Equal("12%", Cell(row, 10));
+        Assert.Equal("Helavia 10%", Cell(gor.POL.poolCountryInfoItemAI[4], 7) + " " + Cell(gor.POL.poolCountryInfoItemAI[4], 10));
 
         Press(row.transform.GetChild(11).gameObject);
         Assert.True(gor.ui_msgSelect.activeSelf);
@@ -317,6 +320,15 @@ public class GovernmentTests
         c.CountryListSelect(1);
         c.SetEnemyRegion();
         Assert.Equal(0, Game.Long("SELECT EnemyRegion FROM Country_Mode0 WHERE CountryID=5 AND Policy=4"));
+        // An enemy chosen before the country gives way to the country's own (none), as the caption shows.
+        c.RegionList();
+        Game.Choose(c.dropdown_enemyRegion, "Istrania");
+        c.CountryListSelect(1);
+        Game.Choose(c.dropdown_country, "Eskmark");
+        c.CountryListSelect(0);
+        Assert.Equal(string.Empty, c.dropdown_enemyRegion.captionText.text);
+        c.SetEnemyRegion();
+        Assert.Equal("4 0", Game.Scalar("SELECT Policy||' '||EnemyRegion FROM Country_Mode0 WHERE CountryID=5"));
     }
 
     [Fact]

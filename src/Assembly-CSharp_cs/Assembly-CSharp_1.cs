@@ -102,6 +102,7 @@ public class GUIColony : MonoBehaviour
 				this.iSelectCountryID = countryId;
 				this.GOR.ISE.DBCS("SELECT EnemyRegion FROM Country_Mode" + this.GOR.iGameMode + " where CountryID=" + countryId);
 				int enemyRegionId = Convert.ToInt16(this.GOR.ISE.sqlObj);
+				this.iSelectEnemyID = enemyRegionId;
 				if (enemyRegionId != 0)
 				{
 					this.GOR.ISE.DBCS(string.Concat(new object[]

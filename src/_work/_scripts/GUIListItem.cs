@@ -140,16 +140,18 @@ public class GUIListItem : MonoBehaviour
 
 		//MyCountry 
 		GOR.ISE.DBCR(sqlstr);
+		GOR.ISE.DBCR2("SELECT * FROM Country_Mode" + GOR.iGameMode + " where CountryID=" + GOR.iPlayerCountryID);
+		GOR.ISE.dbReader2.Read();
 		long i0 = GetArmyDataCity("Army", GOR.iPlayerCountryID);
 		long i1 = GetArmyDataCity("Armor", GOR.iPlayerCountryID);
 		long i2 = GetArmyDataCity("Fighter", GOR.iPlayerCountryID);
 		long i3 = GetArmyDataCity("Warship", GOR.iPlayerCountryID);
 		long i4 = GetArmyDataCity("Submarine", GOR.iPlayerCountryID);
-		long i5 = GetArmyDataMap(GOR.ISE.dbReader["AArmamentID"].ToString(), GOR.iPlayerCountryID);
-		long i6 = GetArmyDataMap(GOR.ISE.dbReader["RArmamentID"].ToString(), GOR.iPlayerCountryID);
-		long i7 = GetArmyDataMap(GOR.ISE.dbReader["FArmamentID"].ToString(), GOR.iPlayerCountryID);
-		long i8 = GetArmyDataMap(GOR.ISE.dbReader["NArmamentID"].ToString(), GOR.iPlayerCountryID);
-		long i9 = GetArmyDataMap(GOR.ISE.dbReader["SArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long i5 = GetArmyDataMap(GOR.ISE.dbReader2["AArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long i6 = GetArmyDataMap(GOR.ISE.dbReader2["RArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long i7 = GetArmyDataMap(GOR.ISE.dbReader2["FArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long i8 = GetArmyDataMap(GOR.ISE.dbReader2["NArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long i9 = GetArmyDataMap(GOR.ISE.dbReader2["SArmamentID"].ToString(), GOR.iPlayerCountryID);
 		
 		double dMY = Math.Round((i0+i5+(i1+i6)*10+(i2+i7)*100+(i3+i8)*1000+(i4+i9)*1000)*0.00001, 2);
 		GOR.ISE.DBCS("SELECT count(*) FROM Map_Mode" + GOR.iGameMode + " where CountryID="+ GOR.iPlayerCountryID);
