@@ -108,7 +108,7 @@ public class AIWar : MonoBehaviour
 		GOR.ISE.DBCR ("SELECT CountryID FROM Country_update");
 
 		while (GOR.ISE.dbReader.Read ()) {
-			int iCountryID = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("CountryID"));
+			int iCountryID = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("CountryID"));
 			GOR.ISE.DBCR2 ("SELECT CityID FROM Map_update where CountryID=" + iCountryID + " limit 1");
 
 			if (!GOR.ISE.dbReader2.Read ()) {
@@ -124,22 +124,22 @@ public class AIWar : MonoBehaviour
 			"SELECT CountryID,Alliance,Money,AArmamentID,RArmamentID,FArmamentID,NArmamentID,SArmamentID,EnemyRegion FROM Country_update where CountryID!=" + GOR.iPlayerCountryID
 		);
 		while (GOR.ISE.dbReader.Read ()) {
-			int AArmamentID = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Alliance"));
-			CouID = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("CountryID"));
-			int countryMoney = (int)GOR.ISE.dbReader.GetInt32 (GOR.ISE.dbReader.GetOrdinal ("Money"));
-			ArmamentID [0] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("AArmamentID"));
-            ArmamentID [1] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("RArmamentID"));
-            ArmamentID [2] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("FArmamentID"));
-            ArmamentID [3] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("NArmamentID"));
-            ArmamentID [4] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("SArmamentID"));
+			int alliance = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Alliance"));
+			CouID = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("CountryID"));
+			int countryMoney = GOR.ISE.dbReader.GetInt32 (GOR.ISE.dbReader.GetOrdinal ("Money"));
+			ArmamentID [0] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("AArmamentID"));
+            ArmamentID [1] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("RArmamentID"));
+            ArmamentID [2] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("FArmamentID"));
+            ArmamentID [3] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("NArmamentID"));
+            ArmamentID [4] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("SArmamentID"));
 			for (int i = 0; i < 5; i++) {
 				int getup = 0;
 				int tePower = 0;
 				int teid = 0;
 				GOR.ISE.DBCR2 ("SELECT Power,ManufacturerID FROM Armament where ID=" + ArmamentID [i]);
 				if (GOR.ISE.dbReader2.Read ()) {
-					tePower = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Power"));
-					teid = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("ManufacturerID"));
+					tePower = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Power"));
+					teid = GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("ManufacturerID"));
 				}
 				GOR.ISE.DBCR2 ("SELECT Power FROM Armament where ManufacturerID=" + CouID + " and Services='" + GOR.sServices [i] + "' and Power>" +	tePower + " limit 1");
 				if (GOR.ISE.dbReader2.Read ()) {
@@ -147,17 +147,17 @@ public class AIWar : MonoBehaviour
 				}
 				GOR.ISE.DBCR2 ("SELECT ID,Price,Power FROM Armament where  ManufacturerID=" + teid + " and Services='" + GOR.sServices [i] + "' and Power>" + tePower + " limit 1");
 				if (GOR.ISE.dbReader2.Read ()) {
-					int pric = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Price")) * 100000;
-					tePower = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Power"));
+					int pric = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Price")) * 100000;
+					tePower = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Power"));
 					if (countryMoney > pric) {
-						int id = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("ID"));
+						int id = GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("ID"));
 						GOR.ISE.DBCN ("UPDATE Country_update SET " + GOR.sSer [i] + "ArmamentID = " + id + ",Money = Money-" + pric + " Where CountryID =" + CouID);
 						getup = 1;
-						if (AArmamentID != 0) {
-							GOR.ISE.DBCR3 ("SELECT CountryID," + GOR.sSer [i] + "ArmamentID FROM Country_update where Alliance = " + AArmamentID + " and CountryID!=" + CouID + " and CountryID!=" + GOR.iPlayerCountryID);
+						if (alliance != 0) {
+							GOR.ISE.DBCR3 ("SELECT CountryID," + GOR.sSer [i] + "ArmamentID FROM Country_update where Alliance = " + alliance + " and CountryID!=" + CouID + " and CountryID!=" + GOR.iPlayerCountryID);
 							while (GOR.ISE.dbReader3.Read ()) {
 								int cityNumber = 0;
-								int countryID = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CountryID"));
+								int countryID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CountryID"));
 								GOR.ISE.DBCS ("SELECT count(*) FROM Map_update where CountryID=" + countryID);
 								if (Convert.ToString (GOR.ISE.sqlObj) != string.Empty) {
 									cityNumber = Convert.ToInt16 (GOR.ISE.sqlObj);
@@ -165,7 +165,7 @@ public class AIWar : MonoBehaviour
 
                                 
                                 if (cityNumber < 5) {
-                                    int a = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ( GOR.sSer [i] + "ArmamentID"));
+                                    int a = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ( GOR.sSer [i] + "ArmamentID"));
                                 
 
                                     GOR.ISE.DBCS ("SELECT Power FROM Armament where ID = " + a);
@@ -193,10 +193,10 @@ public class AIWar : MonoBehaviour
 	public void DispatchTroops ()
 	{
 		
-		Policy = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Policy"));
-		CouID = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("CountryID"));
-		CouDominions = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Dominions"));
-		CouEnemyRegion = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("EnemyRegion"));
+		Policy = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Policy"));
+		CouID = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("CountryID"));
+		CouDominions = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Dominions"));
+		CouEnemyRegion = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("EnemyRegion"));
 
 		if (CouID == GOR.iPlayerCountryID) {
 			GOR.ISE.DBCS ("SELECT sum(Business) FROM Map_update where Recruit = 0 and CountryID = " + CouID);
@@ -205,23 +205,23 @@ public class AIWar : MonoBehaviour
 		}
 		string temp = Convert.ToString (GOR.ISE.sqlObj);
 		if (temp != string.Empty) {
-			int height = Convert.ToInt32 (temp);
+			int business = Convert.ToInt32 (temp);
 			GOR.ISE.DBCN (
-				"UPDATE Country_update SET Money = Money+" + height * 20 + "*(100-LGDP-AGDP-IGDP-BGDP)/100 where CountryID = " + CouID + " and Money<1000000000"
+				"UPDATE Country_update SET Money = Money+" + business * 20 + "*(100-LGDP-AGDP-IGDP-BGDP)/100 where CountryID = " + CouID + " and Money<1000000000"
 			);
 		}
 
 		int taLGDP = GDPadd (
-			(int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("LGDP"))
+			GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("LGDP"))
 		);
 		int taAGDP = GDPadd (
-			(int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("AGDP"))
+			GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("AGDP"))
 		);
 		int taIGDP = GDPadd (
-			(int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("IGDP"))
+			GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("IGDP"))
 		);
 		int taBGDP = GDPadd (
-			(int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("BGDP"))
+			GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("BGDP"))
 		);
 		GOR.ISE.DBCN (
 			"UPDATE Map_update SET Livelihood = Livelihood +" + taLGDP + " where CountryID = " + CouID + " and Livelihood<1000"
@@ -239,19 +239,19 @@ public class AIWar : MonoBehaviour
 
 		//mission
 		if (Policy == 5) {
-            Enemy1 = (int)GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal ("Enemy1"));
-            Enemy2 = (int)GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("Enemy2"));
-			int TAlliance = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Alliance"));
+            Enemy1 = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal ("Enemy1"));
+            Enemy2 = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("Enemy2"));
+			int TAlliance = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Alliance"));
 			if (Enemy2 != 0) {
 				Enemy1 = Enemy2;
 			}
-			CAlliance = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Alliance"));
+			CAlliance = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("Alliance"));
 
 
 			GOR.ISE.DBCR2 ("SELECT Alliance,CountryID FROM Map_update where CityID=" + Enemy1);
 			if (Enemy1 != 0 && GOR.ISE.dbReader2.Read ()) {
-				int EAlliance = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("Alliance"));
-				int ECouID = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("CountryID"));
+				int EAlliance = GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("Alliance"));
+				int ECouID = GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("CountryID"));
 				if (CouID == ECouID || (CAlliance != 0 && CAlliance == EAlliance)) {
 					Enemy1 = 0;
 					Enemy2 = 0;
@@ -263,8 +263,8 @@ public class AIWar : MonoBehaviour
 				GOR.ISE.DBCR2 ("SELECT CityID,x_axis,y_axis FROM Map_update where CountryID= " + CouID);
 				SECity = 0;
 				while (GOR.ISE.dbReader2.Read ()) {
-					float CouX = (float)GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
-					float CouY = (float)GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
+					float CouX = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
+					float CouY = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
 					float AI_Distance = 16500f;
 					Vector3 playerStart = new Vector3 (CouX, CouY, 0f);
 					if (CouEnemyRegion == 0) {
@@ -274,15 +274,15 @@ public class AIWar : MonoBehaviour
 							GOR.ISE.DBCR3 ("SELECT CityID,CountryID,x_axis,y_axis FROM Map_update where CountryID != " + CouID + " and Alliance!= " + CAlliance);
 						}
 						while (GOR.ISE.dbReader3.Read ()) {
-							int CityCountryID = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CountryID"));
+							int CityCountryID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CountryID"));
 							GOR.ISE.DBCS ("SELECT Dominions FROM Country_update Where CountryID=" + CityCountryID);
 							int Dominions = Convert.ToInt16 (GOR.ISE.sqlObj);
 							GOR.ISE.DBCS ("SELECT Policy FROM Country_update Where CountryID= 72");
 							int Dpolicy = Convert.ToInt16 (GOR.ISE.sqlObj);
 							if (CityCountryID == 72 && Dpolicy == 5 || CityCountryID != 72 &&  CouDominions != CityCountryID && Dominions != CouID) {
-								int CityCID = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
-								float CityX = (float)GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("x_axis"));
-								float CityY = (float)GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("y_axis"));
+								int CityCID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
+								float CityX = GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("x_axis"));
+								float CityY = GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("y_axis"));
 								Vector3 playerEnd = new Vector3 (CityX, CityY, 0f);
 								float Distance = Vector3.Distance (playerStart, playerEnd);
 								if (Distance < AI_Distance) {
@@ -294,7 +294,7 @@ public class AIWar : MonoBehaviour
 					} else {
 						GOR.ISE.DBCR3 ("SELECT Alliance FROM Country_update where CountryID=" + CouEnemyRegion);
 						if (GOR.ISE.dbReader3.Read ()) {
-							int TEA = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("Alliance"));
+							int TEA = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("Alliance"));
 							if (TEA != 0 && CAlliance == TEA) {
 								GOR.ISE.DBCN ("UPDATE Country_update SET EnemyRegion = 0 Where CountryID =" + CouID);
 							} else {
@@ -303,10 +303,10 @@ public class AIWar : MonoBehaviour
 								GOR.ISE.DBCR3 ("SELECT CityID,x_axis,y_axis FROM Map_update where CountryID = " + CouEnemyRegion);
 
 								while (GOR.ISE.dbReader3.Read ()) {
-									int CityCID = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
+									int CityCID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
 
-									float CityX = (float)GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("x_axis"));
-									float CityY = (float)GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("y_axis"));
+									float CityX = GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("x_axis"));
+									float CityY = GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("y_axis"));
 									Vector3 playerEnd = new Vector3 (CityX, CityY, 0f);
 									float Distance = Vector3.Distance (playerStart, playerEnd);
 									if (Distance < AI_Distance) {
@@ -332,50 +332,50 @@ public class AIWar : MonoBehaviour
 				GOR.ISE.DBCR2 ("SELECT * FROM MapArmy_update where CountryID = " + CouID); 
 				while (GOR.ISE.dbReader2.Read ()) {
 					DTID = GOR.ISE.dbReader2 ["ID"].ToString ();
-					ArmyNumber = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Number"));
+					ArmyNumber = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Number"));
 					long tPower = 0;
 					string AS1 = "Army";
 					int tid = 0;
-					iArmamentID = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("ArmamentID"));
+					iArmamentID = GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("ArmamentID"));
                     GOR.ISE.DBCR3 ("SELECT Services,Power FROM Armament where ID = " + iArmamentID); 
 					if (GOR.ISE.dbReader3.Read ()) { 
 						AS = GOR.ISE.dbReader3 ["Services"].ToString ();
-						tPower = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Power"));
+						tPower = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Power"));
 						if (AS == "Transport") {
-							tid = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("TID0"));
+							tid = GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("TID0"));
 							GOR.ISE.DBCR3 ("SELECT Services,Power FROM Armament where ID=" + tid);
 							if (GOR.ISE.dbReader3.Read ()) {
 								AS1 = GOR.ISE.dbReader3 ["Services"].ToString ();
-								tPower = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Power"));
+								tPower = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Power"));
 							}
 						}
 					}
 					ArmyATK = ArmyNumber * tPower;
 
-					float MapX = (float)GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
-					float MapY = (float)GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
+					float MapX = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
+					float MapY = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
 					GOR.ISE.DBCR3 ("SELECT * FROM Map_update where CityID=" + Enemy1);
 					float EX = 0f;
 					float EY = 0f;
 					if (GOR.ISE.dbReader3.Read ()) {
-						EX = (float)GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("x_axis"));
-						EY = (float)GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("y_axis"));
+						EX = GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("x_axis"));
+						EY = GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("y_axis"));
 						ECitName = GOR.ISE.dbReader3 ["CityName" + GOR.iL].ToString ();
-						ECouID = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CountryID"));
+						ECouID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CountryID"));
 						if (MapX > EX - 150f && MapX < EX + 150f && MapY > EY - 150f && MapY < EY + 150f) {
-							ecaa = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Army"));
-							ecar = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Armor"));
-							ecaf = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Fighter"));
-							ecan = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Warship"));
-							ecas = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Submarine"));
+							ecaa = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Army"));
+							ecar = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Armor"));
+							ecaf = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Fighter"));
+							ecan = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Warship"));
+							ecas = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Submarine"));
 							GOR.ISE.DBCR3 ("SELECT * FROM Country_update where CountryID = " + GOR.ISE.dbReader3 ["CountryID"].ToString ()); 
 							GOR.ISE.dbReader3.Read ();
 							ECouName = GOR.ISE.dbReader3 ["CountryN" + GOR.iL].ToString ();
-							EArmamentID [0] = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("AArmamentID"));
-							EArmamentID [1] = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("RArmamentID"));
-							EArmamentID [2] = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("FArmamentID"));
-							EArmamentID [3] = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("NArmamentID"));
-							EArmamentID [4] = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("SArmamentID"));
+							EArmamentID [0] = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("AArmamentID"));
+							EArmamentID [1] = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("RArmamentID"));
+							EArmamentID [2] = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("FArmamentID"));
+							EArmamentID [3] = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("NArmamentID"));
+							EArmamentID [4] = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("SArmamentID"));
 
 							GOR.ISE.DBCS ("SELECT Power FROM Armament where ID = " + EArmamentID [0]);
 							long Power0 = Convert.ToInt64 (GOR.ISE.sqlObj);
@@ -433,9 +433,9 @@ public class AIWar : MonoBehaviour
 									GOR.ISE.DBCN (" DELETE FROM MapArmy_update Where ID =" + DTID); 
 									GOR.ISE.DBCN ("UPDATE Country_update SET Enemy1=0 Where Enemy1 = " + Enemy1);
 								} else {
-									int EMCDID = 1;
+									int multiplier = 1;
 									if (GOR.iCityArmysNum [0] < 1000) {
-										EMCDID = 100;
+										multiplier = 100;
 									}
 									//Army
 									if (ECLoss_i >= ecaa) {
@@ -444,28 +444,28 @@ public class AIWar : MonoBehaviour
 										GOR.ISE.DBCN ("UPDATE Map_update SET Army = Army-" + (long)ECLoss_i + " Where  CityID = " + Enemy1);
 									}
 									//Armor
-									if (ECLoss_i / 200 * EMCDID >= ecar) {
+									if (ECLoss_i / 200 * multiplier >= ecar) {
 										GOR.ISE.DBCN ("UPDATE Map_update SET Armor = 0 Where  CityID = " + Enemy1);
 									} else {
-										GOR.ISE.DBCN ("UPDATE Map_update SET Armor = Armor-" + ((long)ECLoss_i / 200) * EMCDID + " Where  CityID = " + Enemy1);
+										GOR.ISE.DBCN ("UPDATE Map_update SET Armor = Armor-" + ((long)ECLoss_i / 200) * multiplier + " Where  CityID = " + Enemy1);
 									}
 									//Fighter
-									if (ECLoss_i / 100 * EMCDID >= ecaf) {
+									if (ECLoss_i / 100 * multiplier >= ecaf) {
 										GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = 0 Where  CityID = " + Enemy1);
 									} else {
-										GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = Fighter-" + ((long)ECLoss_i / 100) * EMCDID + " Where  CityID = " + Enemy1);
+										GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = Fighter-" + ((long)ECLoss_i / 100) * multiplier + " Where  CityID = " + Enemy1);
 									}
 									//Warship
-									if (ECLoss_i / 1000 * EMCDID >= ecan) {
+									if (ECLoss_i / 1000 * multiplier >= ecan) {
 										GOR.ISE.DBCN ("UPDATE Map_update SET Warship = 0 Where  CityID = " + Enemy1);
 									} else {
-										GOR.ISE.DBCN ("UPDATE Map_update SET Warship = Warship-" + ((long)ECLoss_i / 1000) * EMCDID + " Where  CityID = " + Enemy1);
+										GOR.ISE.DBCN ("UPDATE Map_update SET Warship = Warship-" + ((long)ECLoss_i / 1000) * multiplier + " Where  CityID = " + Enemy1);
 									}
 									//Submarine
-									if (ECLoss_i / 1000 * EMCDID >= ecas) {
+									if (ECLoss_i / 1000 * multiplier >= ecas) {
 										GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = 0 Where  CityID = " + Enemy1);
 									} else {
-										GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = Submarine-" + ((long)ECLoss_i / 1000) * EMCDID + " Where  CityID = " + Enemy1);
+										GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = Submarine-" + ((long)ECLoss_i / 1000) * multiplier + " Where  CityID = " + Enemy1);
 									}
 									GOR.ISE.DBCN ("UPDATE Country_update SET Policy=5,LGDP=10,AGDP=10,IGDP=20,BGDP=20 where CountryID =" + ECouID +" and CountryID!="+GOR.iPlayerCountryID);
 								}
@@ -511,9 +511,9 @@ public class AIWar : MonoBehaviour
 					//Alternate capital
 					GOR.ISE.DBCR2 ("SELECT * FROM Map_update where CityID = "+ Enemy1);
 					GOR.ISE.dbReader2.Read ();
-					int tPlace = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("Place"));
-					float tX = (float)GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
-					float tY = (float)GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
+					int tPlace = GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("Place"));
+					float tX = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
+					float tY = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
 					Vector3 playerStart = new Vector3 (tX, tY, 0f);
 
 
@@ -521,9 +521,9 @@ public class AIWar : MonoBehaviour
 					int CapitalCity = 0;
 					float AI_Distance = 16500;
 					while (GOR.ISE.dbReader3.Read ()) {
-						int CityCID = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
-						float CityX = (float)GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("x_axis"));
-						float CityY = (float)GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("y_axis"));
+						int CityCID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
+						float CityX = GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("x_axis"));
+						float CityY = GOR.ISE.dbReader3.GetFloat (GOR.ISE.dbReader3.GetOrdinal ("y_axis"));
 						Vector3 playerEnd = new Vector3 (CityX, CityY, 0f);
 						float Distance = Vector3.Distance (playerEnd, playerStart);
 						if (Distance < AI_Distance) {
@@ -535,20 +535,20 @@ public class AIWar : MonoBehaviour
 
 					GOR.ISE.DBCR2 ("SELECT * FROM Map_update where CityID = " + CapitalCity); 
 					GOR.ISE.dbReader2.Read ();
-					int aPlace = (int)GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("Place"));
-					int ptArmy = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Army"));
-					int ptArmor = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Armor"));
-					int ptFighter = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Fighter"));
-					int ptWarship = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Warship"));
-					int ptSubmarine = (int)GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Submarine"));
-					float aPx = (float)GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
-					float aPy = (float)GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
+					int aPlace = GOR.ISE.dbReader2.GetInt16 (GOR.ISE.dbReader2.GetOrdinal ("Place"));
+					int ptArmy = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Army"));
+					int ptArmor = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Armor"));
+					int ptFighter = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Fighter"));
+					int ptWarship = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Warship"));
+					int ptSubmarine = GOR.ISE.dbReader2.GetInt32 (GOR.ISE.dbReader2.GetOrdinal ("Submarine"));
+					float aPx = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
+					float aPy = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
 
-					ArmamentID[0] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("AArmamentID"));
-					ArmamentID[1] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("RArmamentID"));
-					ArmamentID[2] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("FArmamentID"));
-					ArmamentID[3] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("NArmamentID"));
-					ArmamentID[4] = (int)GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("SArmamentID"));
+					ArmamentID[0] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("AArmamentID"));
+					ArmamentID[1] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("RArmamentID"));
+					ArmamentID[2] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("FArmamentID"));
+					ArmamentID[3] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("NArmamentID"));
+					ArmamentID[4] = GOR.ISE.dbReader.GetInt16 (GOR.ISE.dbReader.GetOrdinal ("SArmamentID"));
 
 					//Army
 					if (tPlace == 1) {
@@ -556,10 +556,10 @@ public class AIWar : MonoBehaviour
 							float nrandomX = aPx + UnityEngine.Random.Range (-45, 45);
 							float nrandomY = aPy + UnityEngine.Random.Range (-45, 45);
 
-							int Mukmukx = (int)(nrandomX * 0.05);
-							int Mukmuky = (int)(nrandomY * 0.05);
+							int pixelX = (int)(nrandomX * 0.05);
+							int pixelY = (int)(nrandomY * 0.05);
 
-							if (Math.Round (GOR.mapTopographic.GetPixel (Mukmukx, Mukmuky).b) == 1) {
+							if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmy * 0.6) + ",0 ,"+ArmamentID[0]+","+(long)(ptArmy * 0.6)+")");
 							} else {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + "," +ArmamentID[0]+ "," + (long)(ptArmy * 0.6) + ",0"+")");
@@ -569,10 +569,10 @@ public class AIWar : MonoBehaviour
 						if (ptArmor > 2) {
 							float nrandomX = aPx + UnityEngine.Random.Range (-45, 45);
 							float nrandomY = aPy + UnityEngine.Random.Range (-45, 45);
-							int Mukmukx = (int)(nrandomX * 0.05);
-							int Mukmuky = (int)(nrandomY * 0.05);
+							int pixelX = (int)(nrandomX * 0.05);
+							int pixelY = (int)(nrandomY * 0.05);
 
-							if (Math.Round (GOR.mapTopographic.GetPixel (Mukmukx, Mukmuky).b) == 1) {
+							if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmor * 0.5) + ",0 ,"+ArmamentID[1]+","+(long)(ptArmor * 0.5)+")");
 							} else {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + 
@@ -588,10 +588,10 @@ public class AIWar : MonoBehaviour
 							float nrandomX = aPx + UnityEngine.Random.Range (-45, 45);
 							float nrandomY = aPy + UnityEngine.Random.Range (-45, 45);
 
-							int Mukmukx = (int)(nrandomX * 0.05);
-							int Mukmuky = (int)(nrandomY * 0.05);
+							int pixelX = (int)(nrandomX * 0.05);
+							int pixelY = (int)(nrandomY * 0.05);
 
-							if (Math.Round (GOR.mapTopographic.GetPixel (Mukmukx, Mukmuky).b) == 1) {
+							if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + "," +ArmamentID[3]+ "," + (long)(ptWarship * 0.7) + ",0"+")");
 							} else {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",26," + (long)(ptWarship * 0.7) + ",0 ,"+ArmamentID[3]+","+(long)(ptWarship * 0.7)+")");
@@ -606,10 +606,10 @@ public class AIWar : MonoBehaviour
 							float nrandomX = aPx + UnityEngine.Random.Range (-45, 45);
 							float nrandomY = aPy + UnityEngine.Random.Range (-45, 45);
 
-							int Mukmukx = (int)(nrandomX * 0.05);
-							int Mukmuky = (int)(nrandomY * 0.05);
+							int pixelX = (int)(nrandomX * 0.05);
+							int pixelY = (int)(nrandomY * 0.05);
 
-							if (Math.Round (GOR.mapTopographic.GetPixel (Mukmukx, Mukmuky).b) == 1) {
+							if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + "," +ArmamentID[4]+ "," + (long)(ptSubmarine * 0.5) + ",0"+")");
 							} else {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",26," + (long)(ptSubmarine * 0.5) + ",0 ,"+ArmamentID[4]+","+(long)(ptSubmarine * 0.5)+")");
@@ -623,10 +623,10 @@ public class AIWar : MonoBehaviour
 								float nrandomX = aPx + UnityEngine.Random.Range (-45, 45);
 								float nrandomY = aPy + UnityEngine.Random.Range (-45, 45);
 
-								int Mukmukx = (int)(nrandomX * 0.05);
-								int Mukmuky = (int)(nrandomY * 0.05);
+								int pixelX = (int)(nrandomX * 0.05);
+								int pixelY = (int)(nrandomY * 0.05);
 
-								if (Math.Round (GOR.mapTopographic.GetPixel (Mukmukx, Mukmuky).b) == 1) {
+								if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
 									GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmy * 0.7) + ",0 ," +ArmamentID[0]+","+(long)(ptArmy * 0.7)+ ")");
 								} else {
 									GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + "," +ArmamentID[0]+ "," + (long)(ptArmy * 0.7) + ",0"+ ")");
@@ -646,29 +646,29 @@ public class AIWar : MonoBehaviour
 
 					GOR.ISE.DBCR3 ("SELECT CityID,Army,Armor,Fighter,Warship,Submarine FROM Map_update where CityID != " + CapitalCity + " and CountryID= " + CouID);
 					while (GOR.ISE.dbReader3.Read ()) {
-						int CityCID = (int)GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
-						ptArmy = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Army"));
+						int CityCID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
+						ptArmy = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Army"));
 						if (ptArmy > 0 || ptArmy < 100000000) {
 							GOR.ISE.DBCN ("UPDATE Map_update SET Army = Army+" + (long)(ptArmy * 0.25) + " Where  CityID = " + CapitalCity);
 							GOR.ISE.DBCN ("UPDATE Map_update SET Army = Army-" + (long)(ptArmy * 0.25) + " Where  CityID = " + CityCID);
 						}
-						ptArmor = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Armor"));
+						ptArmor = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Armor"));
 						if (ptArmor > 0 || ptArmor < 10000000) {
 							GOR.ISE.DBCN ("UPDATE Map_update SET Armor = Armor+" + (long)(ptArmor * 0.35) + " Where  CityID = " + CapitalCity);
 							GOR.ISE.DBCN ("UPDATE Map_update SET Armor = Armor-" + (long)(ptArmor * 0.35) + " Where  CityID = " + CityCID);
 						}
-						ptFighter = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Fighter"));
+						ptFighter = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Fighter"));
 						if (ptFighter > 0 || ptFighter < 10000000) {
 							GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = Fighter+" + (long)(ptFighter * 0.8) + " Where  CityID = " + CapitalCity);
 							GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = Fighter-" + (long)(ptFighter * 0.8) + " Where  CityID = " + CityCID);
 						}
 						if (aPlace == 2) {
-							ptWarship = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Warship"));
+							ptWarship = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Warship"));
 							if (ptWarship > 0 || ptWarship < 1000000) {
 								GOR.ISE.DBCN ("UPDATE Map_update SET Warship = Warship+" + (long)(ptWarship * 0.5) + " Where  CityID = " + CapitalCity);
 								GOR.ISE.DBCN ("UPDATE Map_update SET Warship = Warship-" + (long)(ptWarship * 0.5) + " Where  CityID = " + CityCID);
 							}
-							ptSubmarine = (int)GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Submarine"));
+							ptSubmarine = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Submarine"));
 							if (ptSubmarine > 0 || ptSubmarine < 1000000) {
 								GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = Submarine+" + (long)(ptSubmarine * 0.5) + " Where  CityID = " + CapitalCity);
 								GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = Submarine-" + (long)(ptSubmarine * 0.5) + " Where  CityID = " + CityCID);
@@ -682,24 +682,24 @@ public class AIWar : MonoBehaviour
 
 	public int GDPadd (int g)
 	{
-		int taint = 0;
+		int gdp = 0;
 		switch (g) {
 			case 0:
-				taint = -1;
+				gdp = -1;
 				break;
 			case 10:
-				taint = 0;
+				gdp = 0;
 				break;
 			case 20:
-				taint = 1;
+				gdp = 1;
 				break;
 			case 30:
-				taint = 2;
+				gdp = 2;
 				break;
 			case 40:
-				taint = 3;
+				gdp = 3;
 				break;
 		}
-		return taint;
+		return gdp;
 	}
 }

@@ -233,7 +233,7 @@ public class GUIArmyAct : MonoBehaviour
 				int totalTransported = this.tn[0] + this.tn[1] + this.tn[2] + this.tn[3] + this.tn[4];
 				if (this.GOR.iSelectArmyNum != totalTransported)
 				{
-					ratio = (float)this.GOR.iSelectArmyNum / (float)totalTransported;
+					ratio = (float)this.GOR.iSelectArmyNum / totalTransported;
 				}
 				for (int i = 0; i < 5; i++)
 				{
@@ -250,7 +250,7 @@ public class GUIArmyAct : MonoBehaviour
 							"=",
 							services,
 							"+",
-							(int)((float)this.tn[i] * ratio),
+							(int)(this.tn[i] * ratio),
 							" where CityID = ",
 							this.GOR.iSelectCityID
 						}));
@@ -267,12 +267,12 @@ public class GUIArmyAct : MonoBehaviour
 	{
 		int rebuildMap = 0;
 		this.StarAttackParticle(this.GOR.vSelectCity, this.GOR.goSelectObject.transform.parent.transform);
-		double attackerLoss = (double)this.GOR.iSelectArmyNum * ((double)this.GOR.iBeSelectArmyPower / (double)this.GOR.iSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
+		double attackerLoss = this.GOR.iSelectArmyNum * ((double)this.GOR.iBeSelectArmyPower / this.GOR.iSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
 		long cityArmyTotal = this.GOR.iCityArmysNum[0] + this.GOR.iCityArmysNum[1] + this.GOR.iCityArmysNum[2] + this.GOR.iCityArmysNum[3] + this.GOR.iCityArmysNum[4];
 		double defenderLoss = 1.0;
 		if (cityArmyTotal != 0L)
 		{
-			defenderLoss = (double)cityArmyTotal * ((double)this.GOR.iSelectArmyPower / (double)this.GOR.iBeSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
+			defenderLoss = cityArmyTotal * ((double)this.GOR.iSelectArmyPower / this.GOR.iBeSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
 		}
 		for (int i = 0; i < 4; i++)
 		{
@@ -305,7 +305,7 @@ public class GUIArmyAct : MonoBehaviour
 		base.Invoke("StopAttackParticle", 2f);
 		if (attackerLoss != 0.0)
 		{
-			if (attackerLoss >= (double)this.GOR.iSelectArmyNum)
+			if (attackerLoss >= this.GOR.iSelectArmyNum)
 			{
 				this.GOR.ISE.DBCN(" DELETE FROM MapArmy_Mode" + this.GOR.iGameMode + " Where ID =" + this.GOR.iSelectArmyID);
 				this.goSelectArmy.SetActive(false);
@@ -334,7 +334,7 @@ public class GUIArmyAct : MonoBehaviour
 				" SET Policy=5,LGDP=10,AGDP=10,IGDP=20,BGDP=20  Where CountryID =",
 				this.GOR.iSelectCountryID
 			}));
-			if (defenderLoss >= (double)(this.GOR.iCityArmysNum[0] + this.GOR.iCityArmysNum[1] + this.GOR.iCityArmysNum[2] + this.GOR.iCityArmysNum[3] + this.GOR.iCityArmysNum[4]))
+			if (defenderLoss >= (this.GOR.iCityArmysNum[0] + this.GOR.iCityArmysNum[1] + this.GOR.iCityArmysNum[2] + this.GOR.iCityArmysNum[3] + this.GOR.iCityArmysNum[4]))
 			{
 				this.GOR.ISE.DBCS("SELECT Alliance FROM Country_Mode" + this.GOR.iGameMode + " where CountryID =" + this.GOR.iPlayerCountryID);
 				int alliance = Convert.ToInt16(this.GOR.ISE.sqlObj);
@@ -368,7 +368,7 @@ public class GUIArmyAct : MonoBehaviour
 				{
 					multiplier = 100;
 				}
-				if (defenderLoss >= (double)this.GOR.iCityArmysNum[0])
+				if (defenderLoss >= this.GOR.iCityArmysNum[0])
 				{
 					this.GOR.ISE.DBCN("UPDATE Map_Mode" + this.GOR.iGameMode + " SET Army = 0 Where  CityID = " + this.GOR.iSelectCityID);
 				}
@@ -384,7 +384,7 @@ public class GUIArmyAct : MonoBehaviour
 						this.GOR.iSelectCityID
 					}));
 				}
-				if (defenderLoss / 200.0 * (double)multiplier >= (double)this.GOR.iCityArmysNum[1])
+				if (defenderLoss / 200.0 * multiplier >= this.GOR.iCityArmysNum[1])
 				{
 					this.GOR.ISE.DBCN("UPDATE Map_Mode" + this.GOR.iGameMode + " SET Armor = 0 Where  CityID = " + this.GOR.iSelectCityID);
 				}
@@ -400,7 +400,7 @@ public class GUIArmyAct : MonoBehaviour
 						this.GOR.iSelectCityID
 					}));
 				}
-				if (defenderLoss / 100.0 * (double)multiplier >= (double)this.GOR.iCityArmysNum[2])
+				if (defenderLoss / 100.0 * multiplier >= this.GOR.iCityArmysNum[2])
 				{
 					this.GOR.ISE.DBCN("UPDATE Map_Mode" + this.GOR.iGameMode + " SET Fighter = 0 Where  CityID = " + this.GOR.iSelectCityID);
 				}
@@ -416,7 +416,7 @@ public class GUIArmyAct : MonoBehaviour
 						this.GOR.iSelectCityID
 					}));
 				}
-				if (defenderLoss / 1000.0 * (double)multiplier >= (double)this.GOR.iCityArmysNum[3])
+				if (defenderLoss / 1000.0 * multiplier >= this.GOR.iCityArmysNum[3])
 				{
 					this.GOR.ISE.DBCN("UPDATE Map_Mode" + this.GOR.iGameMode + " SET Warship = 0 Where  CityID = " + this.GOR.iSelectCityID);
 				}
@@ -432,7 +432,7 @@ public class GUIArmyAct : MonoBehaviour
 						this.GOR.iSelectCityID
 					}));
 				}
-				if (defenderLoss / 1000.0 * (double)multiplier >= (double)this.GOR.iCityArmysNum[4])
+				if (defenderLoss / 1000.0 * multiplier >= this.GOR.iCityArmysNum[4])
 				{
 					this.GOR.ISE.DBCN("UPDATE Map_Mode" + this.GOR.iGameMode + " SET Submarine = 0 Where  CityID = " + this.GOR.iSelectCityID);
 				}
@@ -460,12 +460,12 @@ public class GUIArmyAct : MonoBehaviour
 	public void ArmyAttackArmy()
 	{
 		this.StarAttackParticle(this.GOR.vBeSelectArmy, this.GOR.goSelectObject.transform.parent.transform);
-		double attackerLoss = (double)this.GOR.iSelectArmyNum * ((double)this.GOR.iBeSelectArmyPower / (double)this.GOR.iSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
+		double attackerLoss = this.GOR.iSelectArmyNum * ((double)this.GOR.iBeSelectArmyPower / this.GOR.iSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
 		if (this.GOR.iCityArmysNum[0] == 0L)
 		{
 			this.GOR.iCityArmysNum[0] = 1;
 		}
-		double defenderLoss = (double)this.GOR.iCityArmysNum[0] * ((double)this.GOR.iSelectArmyPower / (double)this.GOR.iBeSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
+		double defenderLoss = this.GOR.iCityArmysNum[0] * ((double)this.GOR.iSelectArmyPower / this.GOR.iBeSelectArmyPower) / 10.0 * UnityEngine.Random.Range(0, 4);
 		for (int i = 0; i < 4; i++)
 		{
 			if (this.GOR.MAP.iMapUnit[i] == this.GOR.iSelectArmyMapUnit)
@@ -504,7 +504,7 @@ public class GUIArmyAct : MonoBehaviour
 		base.Invoke("StopAttackParticle", 2f);
 		if (attackerLoss != 0.0)
 		{
-			if (attackerLoss >= (double)this.GOR.iSelectArmyNum)
+			if (attackerLoss >= this.GOR.iSelectArmyNum)
 			{
 				this.GOR.ISE.DBCN(" DELETE FROM MapArmy_Mode" + this.GOR.iGameMode + " Where ID =" + this.GOR.iSelectArmyID);
 				this.goSelectArmy.SetActive(false);
@@ -526,7 +526,7 @@ public class GUIArmyAct : MonoBehaviour
 		}
 		if (defenderLoss != 0.0)
 		{
-			if (defenderLoss >= (double)this.GOR.iCityArmysNum[0])
+			if (defenderLoss >= this.GOR.iCityArmysNum[0])
 			{
 				this.GOR.ISE.DBCN(" DELETE FROM MapArmy_Mode" + this.GOR.iGameMode + " Where ID =" + this.GOR.iBeSelectArmyID);
 				this.GOR.goSelectObject.SetActive(false);
@@ -577,8 +577,8 @@ public class GUIArmyAct : MonoBehaviour
 	{
 		float midX = this.GOR.vSelectArmy.x + (vSelectObject.x - this.GOR.vSelectArmy.x) / 2f;
 		float midY = this.GOR.vSelectArmy.y + (vSelectObject.y - this.GOR.vSelectArmy.y) / 2f;
-		Vector3 mapOrigin = new Vector3(this.GOR.MAP.fMapX * (float)this.GOR.MAP.iScale, this.GOR.MAP.fMapY * (float)this.GOR.MAP.iScale, 0f);
-		Vector3 midPoint = new Vector3(midX * (float)this.GOR.MAP.iScale, midY * (float)this.GOR.MAP.iScale, 0f);
+		Vector3 mapOrigin = new Vector3(this.GOR.MAP.fMapX * this.GOR.MAP.iScale, this.GOR.MAP.fMapY * this.GOR.MAP.iScale, 0f);
+		Vector3 midPoint = new Vector3(midX * this.GOR.MAP.iScale, midY * this.GOR.MAP.iScale, 0f);
 		Vector3 offset = midPoint - mapOrigin;
 		this.GOR.goPtc_explode_01.transform.position = new Vector3(offset.x / 100f, offset.y / 100f, 0f);
 		this.GOR.goPtc_explode_01.SetActive(true);
