@@ -49,19 +49,19 @@ public class EditGameCity : MonoBehaviour
         if (current.isMouse && current.clickCount == 2)
         {
             Destroy(goNewCity);
-            Vector3 vector3 = new Vector3(GOR.MAP.fMapX, GOR.MAP.fMapY, 0);
+            Vector3 vMapPos = new Vector3(GOR.MAP.fMapX, GOR.MAP.fMapY, 0);
             Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Vector3 vector4 = new Vector3(pos.x * 100f / GOR.MAP.iScale, pos.y * 100f / GOR.MAP.iScale, 0);
-            Vector3 vector5 = vector3 + vector4;
-            if (vector5.x < 0)
+            Vector3 vClickOffset = new Vector3(pos.x * 100f / GOR.MAP.iScale, pos.y * 100f / GOR.MAP.iScale, 0);
+            Vector3 vClickMapPos = vMapPos + vClickOffset;
+            if (vClickMapPos.x < 0)
             {
-                vector5.x = vector5.x + 16384;
+                vClickMapPos.x = vClickMapPos.x + 16384;
             }
-            else if (vector5.x > 16384f)
+            else if (vClickMapPos.x > 16384f)
             {
-                vector5.x = vector5.x - 16384;
+                vClickMapPos.x = vClickMapPos.x - 16384;
             }
-            int i_Unit = (int)(vector5.x / 2048) + (int)(vector5.y / 2048) * 8;
+            int i_Unit = (int)(vClickMapPos.x / 2048) + (int)(vClickMapPos.y / 2048) * 8;
             for (int j = 0; j < 4; j++)
             {
                 if (GOR.MAP.iMapUnit[j] == i_Unit)
@@ -76,8 +76,8 @@ public class EditGameCity : MonoBehaviour
             goNewCity.GetComponent<Transform>().SetParent(GOR.MAP.go_mapUnit[i_Unit].transform);
             goNewCity.transform.localScale = new Vector3(1, 1, 1);
             goNewCity.name = "NewCity";
-            mux = vector5.x;
-            muy = vector5.y;
+            mux = vClickMapPos.x;
+            muy = vClickMapPos.y;
             Bld_Pos.text = mux + "," + muy;
         }
     }

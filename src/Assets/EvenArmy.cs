@@ -37,11 +37,11 @@ public class EvenArmy : MonoBehaviour
         }
     }
 
-    public void RangeRaderShow(string BeSAID)
+    public void RangeRaderShow(string sArmyID)
     {
-        if (BeSAID!="Over")
+        if (sArmyID!="Over")
         {
-            GOR.ISE.DBCR("SELECT * FROM MapArmy_Mode" + GOR.iGameMode + " where ID =" + BeSAID);
+            GOR.ISE.DBCR("SELECT * FROM MapArmy_Mode" + GOR.iGameMode + " where ID =" + sArmyID);
             GOR.ISE.dbReader.Read();
             int a_countryID = GOR.ISE.dbReader.GetInt32(GOR.ISE.dbReader.GetOrdinal("CountryID"));
             if (a_countryID == GOR.iPlayerCountryID)
@@ -87,10 +87,10 @@ public class EvenArmy : MonoBehaviour
         float muy = GOR.ISE.dbReader.GetFloat(GOR.ISE.dbReader.GetOrdinal("y_axis"));
         GOR.vBeSelectArmy = new Vector3(mux, muy, 0);
 
-        Vector3 vector = new Vector3(GOR.vBeSelectArmy.x - 16384, GOR.vBeSelectArmy.y, 0);
-        float s = Vector3.Distance(GOR.vSelectArmy, GOR.vBeSelectArmy) / 100;
-        float t = Vector3.Distance(GOR.vSelectArmy, vector) / 100;
-        if(s> GOR.g_fRadeRange && t> GOR.g_fRadeRange)
+        Vector3 vOutLeftPoint = new Vector3(GOR.vBeSelectArmy.x - 16384, GOR.vBeSelectArmy.y, 0);
+        float fDistance = Vector3.Distance(GOR.vSelectArmy, GOR.vBeSelectArmy) / 100;
+        float lfDistance = Vector3.Distance(GOR.vSelectArmy, vOutLeftPoint) / 100;
+        if(fDistance> GOR.g_fRadeRange && lfDistance> GOR.g_fRadeRange)
         {
             GOR.btn_actEditDBlclickTrue.SetActive(false);
             GOR.text_msg.text= GOR.LangSystem.ArmyMNoWay[GOR.iL];
@@ -115,8 +115,8 @@ public class EvenArmy : MonoBehaviour
                     {
                         GOR.iBeSelectArmyID = Convert.ToInt16(transform.parent.name);
                         GOR.iBeSelectArmyNum= GOR.ISE.dbReader.GetInt32(GOR.ISE.dbReader.GetOrdinal("Number"));                   
-                        int r_num= GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("ArmamentID"));
-                        GOR.ISE.DBCR2("SELECT Services,Level,Power FROM Armament where ID = " + r_num);
+                        int r_armamentID= GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("ArmamentID"));
+                        GOR.ISE.DBCR2("SELECT Services,Level,Power FROM Armament where ID = " + r_armamentID);
                         int BeSAP=0;
                         if (GOR.ISE.dbReader2.Read())
                         {

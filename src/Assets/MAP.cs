@@ -32,10 +32,10 @@ public class MAP : MonoBehaviour {
     int x;                      //for
     int re;                     //repeat幫助了
     int iURow;                  //地圖橫軸編號
-    float e;                    //取得右牆標
-    float b;                    //取得左牆標
-    float c;                    //取得上牆標
-    float d;                    //取得下牆標
+    float fRight;               //取得右牆標
+    float fLeft;                //取得左牆標
+    float fTop;                 //取得上牆標
+    float fBottom;              //取得下牆標
     int place;
     float xa;
     float ya;
@@ -52,7 +52,6 @@ public class MAP : MonoBehaviour {
     int Level;
     string act;
     int Action;
-    string a;
     int iArmament;
     int imap;
     string domainNum;
@@ -62,7 +61,7 @@ public class MAP : MonoBehaviour {
     float domainCB;
     Vector3 uCenter;
     Vector3 sCenter;
-    Vector3 count;
+    Vector3 vOffset;
     Vector3 cCenter;
     public GameObject ColliderFullScreen;
 
@@ -211,8 +210,8 @@ public class MAP : MonoBehaviour {
         //拼圖中心座標
         uCenter = new Vector3((iMapUnit[g] - iURow * 8) * 2048 * iScale + 1024 * iScale - iSide * 16384 * iScale, iURow * 2048 * iScale + 1024 * iScale, 0);
         sCenter = new Vector3(fMapX * iScale, fMapY * iScale, 0);
-        count = uCenter - sCenter;
-        go_mapUnit[g].transform.position = new Vector3(count.x / 100, count.y / 100, 0);
+        vOffset = uCenter - sCenter;
+        go_mapUnit[g].transform.position = new Vector3(vOffset.x / 100, vOffset.y / 100, 0);
         IniMapChildUnit(g);//開啟子容器物件
     }
     #endregion
@@ -226,12 +225,12 @@ public class MAP : MonoBehaviour {
         //拼圖中心座標
         uCenter = new Vector3((iMapUnit[u] - iURow * 8) * 2048 + 1024, iURow * 2048 + 1024, 0);
         //拼圖座標邊界設定
-        e = uCenter.x + 1024;
-        b = uCenter.x - 1024;
-        c = uCenter.y + 1024;
-        d = uCenter.y - 1024;
+        fRight = uCenter.x + 1024;
+        fLeft = uCenter.x - 1024;
+        fTop = uCenter.y + 1024;
+        fBottom = uCenter.y - 1024;
 
-        GOR.ISE.DBCR("SELECT x_axis,y_axis,Place,CountryID,CityID,Recruit,Concentrate,CityName" + GOR.iL + " FROM Map_Mode" + GOR.iGameMode + " where " + e + ">x_axis and x_axis>" + b + " and " + c + ">y_axis and y_axis>" + d);
+        GOR.ISE.DBCR("SELECT x_axis,y_axis,Place,CountryID,CityID,Recruit,Concentrate,CityName" + GOR.iL + " FROM Map_Mode" + GOR.iGameMode + " where " + fRight + ">x_axis and x_axis>" + fLeft + " and " + fTop + ">y_axis and y_axis>" + fBottom);
         while (GOR.ISE.dbReader.Read())
         {
             //取得基礎屬性
@@ -245,7 +244,7 @@ public class MAP : MonoBehaviour {
             iConcentrate = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("Concentrate"));
 
             cCenter = new Vector3(xa, ya, 0);
-            count = cCenter - uCenter;
+            vOffset = cCenter - uCenter;
 
             //開啟城市物件物件
             GOR.POL.iSetPoolType = 2;
@@ -272,16 +271,16 @@ public class MAP : MonoBehaviour {
                 GOR.POL.poolCityDotSpriteR[ipool].color = new UnityEngine.Color(1, 1, 1, 1);
             }
             GOR.POL.poolCityFlagSpriteR[ipool].sprite = GOR.img_allFlag[countryID];
-            GOR.POL.poolCityNaneSpriteR[ipool].text = cityName;
+            GOR.POL.poolCityNameText[ipool].text = cityName;
             GOR.POL.poolCityIcon[ipool].transform.SetParent(go_mapUnit[u].transform);
             GOR.POL.poolCityIcon[ipool].transform.localRotation = Quaternion.identity;
-            GOR.POL.poolCityIcon[ipool].transform.localPosition = new Vector3(count.x / 100, count.y / 100, 0f);
+            GOR.POL.poolCityIcon[ipool].transform.localPosition = new Vector3(vOffset.x / 100, vOffset.y / 100, 0f);
             GOR.POL.poolCityIcon[ipool].transform.localScale = new Vector3(1, 1, 1);
             GOR.POL.poolCityIcon[ipool].transform.name = cityID;
         }
 
         //軍隊
-        GOR.ISE.DBCR("SELECT * FROM MapArmy_Mode" + GOR.iGameMode + " where " + e + ">x_axis and x_axis>" + b + " and " + c + ">y_axis and y_axis>" + d);
+        GOR.ISE.DBCR("SELECT * FROM MapArmy_Mode" + GOR.iGameMode + " where " + fRight + ">x_axis and x_axis>" + fLeft + " and " + fTop + ">y_axis and y_axis>" + fBottom);
         while (GOR.ISE.dbReader.Read())
         {
             //取得基礎屬性
@@ -303,12 +302,12 @@ public class MAP : MonoBehaviour {
 
             //確認目前地圖拼圖中心座標
             cCenter = new Vector3(xa, ya, 0);
-            count = cCenter - uCenter;
+            vOffset = cCenter - uCenter;
 
             //開啟軍隊物件
             GOR.POL.iSetPoolType = 1;
             ipool = GOR.POL.iGetPoolNum(GOR.POL.poolArmyIcon, GOR.pre_spriteArmy);
-            GOR.POL.poolArmyNaneSpriteR[ipool].text = GOR.SYS.sGetSer(Services) + Number + "\n" + GOR.g_sArmyLevel[Level];
+            GOR.POL.poolArmyNameText[ipool].text = GOR.SYS.sGetSer(Services) + Number + "\n" + GOR.g_sArmyLevel[Level];
             GOR.POL.poolArmyFlagSpriteR[ipool].sprite = GOR.img_allFlag[MCountryID];
             GOR.POL.poolArmyArmamentSpriteR[ipool].sprite = GOR.img_armament[iArmament];
             if (Action == 1)
@@ -321,7 +320,7 @@ public class MAP : MonoBehaviour {
             }
             GOR.POL.poolArmyIcon[ipool].transform.SetParent(go_mapUnit[u].transform);
             GOR.POL.poolArmyIcon[ipool].transform.localRotation = Quaternion.identity;
-            GOR.POL.poolArmyIcon[ipool].transform.localPosition = new Vector3(count.x / 100, count.y / 100, 0f);
+            GOR.POL.poolArmyIcon[ipool].transform.localPosition = new Vector3(vOffset.x / 100, vOffset.y / 100, 0f);
             GOR.POL.poolArmyIcon[ipool].transform.localScale = new Vector3(1, 1, 1);
             if (act == "0") { GOR.POL.poolArmyIcon[ipool].transform.name = AID; }
             else { GOR.POL.poolArmyIcon[ipool].transform.name = "Over"; }
@@ -371,7 +370,7 @@ public class MAP : MonoBehaviour {
     #region 初始化地圖座標置戰場起始點
     public void IniMapPosPlayer()
     {
-        float a = 2;
+        float fScale = 2;
         //1.觀察者或者戰場 2.玩家國
         if(GOR.iPlayerCountryID==0)
         {
@@ -390,7 +389,7 @@ public class MAP : MonoBehaviour {
                 }
                 else
                 {
-                    a = 1;
+                    fScale = 1;
                     boolMapBigColor = true;
                 }
             }
@@ -422,11 +421,11 @@ public class MAP : MonoBehaviour {
             }
         }
         //強制縮放到指定倍率
-        if (iScale != a)
+        if (iScale != fScale)
         {
-            iScale = a;
-            textScale.text = "x" + a;
-            transform.localScale = new Vector3(a, a, 1);
+            iScale = fScale;
+            textScale.text = "x" + fScale;
+            transform.localScale = new Vector3(fScale, fScale, 1);
         }
 
         ReBuildMap();

@@ -107,7 +107,7 @@ public class EvenBuild : MonoBehaviour
 			{//城市收入設置
 				if (Recruit == 0)
 				{
-					GOR.GUIMapBuild.text_cityIncome.text = GOR.LangSystem.Income[GOR.iL] + "+" + (Business * 20 * GOR.GUIPolicy.iPlayerRRatio * 0.01) + "";
+					GOR.GUIMapBuild.text_cityIncome.text = GOR.LangSystem.Income[GOR.iL] + "+" + (Business * 20 * GOR.GUIPolicy.iPlayerRRatio * 0.01);
 					GOR.GUIMapBuild.toggle_cityRecruit.isOn = false;
 				}
 				else
@@ -124,7 +124,7 @@ public class EvenBuild : MonoBehaviour
 			else
 			{
 				//設置城市收入
-				GOR.GUIMapBuild.text_cityIncome.text = GOR.LangSystem.Income[GOR.iL] + "+" + (Business * 20 * 0.3) + "";
+				GOR.GUIMapBuild.text_cityIncome.text = GOR.LangSystem.Income[GOR.iL] + "+" + (Business * 20 * 0.3);
 				GOR.GUIMapBuild.ui_cityRecruit.SetActive(false);
 				GOR.GUIMapBuild.ui_cityOrder[0].SetActive(true);
 				GOR.GUIMapBuild.ui_cityOrder[1].SetActive(false);
@@ -230,14 +230,14 @@ public class EvenBuild : MonoBehaviour
 			//取得玩家國家聯盟ID
 			GOR.ISE.DBCR2("SELECT Alliance,Dominions FROM Country_Mode" + GOR.iGameMode + " where CountryID=" + GOR.iPlayerCountryID);
 			GOR.ISE.dbReader2.Read();
-			int Alliance1 = GOR.ISE.dbReader2.GetInt16(GOR.ISE.dbReader2.GetOrdinal("Alliance"));
-			int Dominions1 = GOR.ISE.dbReader2.GetInt16(GOR.ISE.dbReader2.GetOrdinal("Dominions"));
+			int iPlayerAlliance = GOR.ISE.dbReader2.GetInt16(GOR.ISE.dbReader2.GetOrdinal("Alliance"));
+			int iPlayerDominions = GOR.ISE.dbReader2.GetInt16(GOR.ISE.dbReader2.GetOrdinal("Dominions"));
 
 			//取得聯盟
 			GOR.ISE.DBCR2("SELECT Alliance,Dominions FROM Country_Mode" + GOR.iGameMode + " where CountryID=" + GOR.iSelectCountryID);
 			GOR.ISE.dbReader2.Read();
-			int Alliance2 = GOR.ISE.dbReader2.GetInt16(GOR.ISE.dbReader2.GetOrdinal("Alliance"));
-			int Dominions2 = GOR.ISE.dbReader2.GetInt16(GOR.ISE.dbReader2.GetOrdinal("Dominions"));
+			int iSelectAlliance = GOR.ISE.dbReader2.GetInt16(GOR.ISE.dbReader2.GetOrdinal("Alliance"));
+			int iSelectDominions = GOR.ISE.dbReader2.GetInt16(GOR.ISE.dbReader2.GetOrdinal("Dominions"));
 
 			if (GOR.iSelectCountryID == GOR.iPlayerCountryID)
 			{
@@ -247,8 +247,8 @@ public class EvenBuild : MonoBehaviour
 				GOR.iArmyActType = 1;
 				//駐屯城市
 			}
-			else if (Alliance1 == 0 ||
-				(Alliance1 != Alliance2 && Dominions1 != GOR.iSelectCountryID && Dominions2 != GOR.iPlayerCountryID)
+			else if (iPlayerAlliance == 0 ||
+				(iPlayerAlliance != iSelectAlliance && iPlayerDominions != GOR.iSelectCountryID && iSelectDominions != GOR.iPlayerCountryID)
 				)
 			{
 				GOR.btn_actEditClickTrue.SetActive(true);

@@ -12,8 +12,8 @@ public class EvenDblclickMove : MonoBehaviour
 	{
 		//雙點滑鼠軍隊隊駐紮點
 
-		Event topRightEvent = Event.current;
-		if (topRightEvent.isMouse && topRightEvent.clickCount == 2)
+		Event currentEvent = Event.current;
+		if (currentEvent.isMouse && currentEvent.clickCount == 2)
 		{
 			if (GOR.goNewArmy != null)
 			{
@@ -99,7 +99,7 @@ public class EvenDblclickMove : MonoBehaviour
 		Vector3 mapUnitCenterPoint = new Vector3(((GOR.MAP.iMapUnit[iMapUnit] - (iChangeY * 8)) * 2048) + 1024, (iChangeY * 2048) + 1024, 0);
 
 		//城市軍隊位置-unit中心的距離
-		Vector3 outCenterDistanceInt = vMousePos - mapUnitCenterPoint;
+		Vector3 outCenterDistance = vMousePos - mapUnitCenterPoint;
 
 		GOR.POL.iSetPoolType = 1;
 		ipool = GOR.POL.iGetPoolNum(GOR.POL.poolArmyIcon, GOR.pre_spriteArmy);
@@ -108,7 +108,7 @@ public class EvenDblclickMove : MonoBehaviour
 																						  //兵種圖示
 		GOR.POL.poolArmyDotSpriteR[ipool].color = new Color(1, 1, 1, 1);
 		//兵種類型軍隊數量
-		GOR.POL.poolArmyNaneSpriteR[ipool].text = GOR.SYS.sGetSer(GOR.sSelectArmyServices) + GOR.iSelectArmyNum + "\n" + GOR.g_sArmyLevel[GOR.iSelectArmyLv];
+		GOR.POL.poolArmyNameText[ipool].text = GOR.SYS.sGetSer(GOR.sSelectArmyServices) + GOR.iSelectArmyNum + "\n" + GOR.g_sArmyLevel[GOR.iSelectArmyLv];
 		//武器圖示
 		GOR.POL.poolArmyArmamentSpriteR[ipool].sprite = GOR.img_armament[GOR.iSelectArmamentID];
 
@@ -116,7 +116,7 @@ public class EvenDblclickMove : MonoBehaviour
 		GOR.goNewArmy = GOR.POL.poolArmyIcon[ipool];
 		GOR.goNewArmy.transform.SetParent(GOR.MAP.go_mapUnit[iMapUnit].transform);
 		GOR.goNewArmy.transform.localRotation = Quaternion.identity;
-		GOR.goNewArmy.transform.localPosition = new Vector3(outCenterDistanceInt.x / 100, outCenterDistanceInt.y / 100, 0);
+		GOR.goNewArmy.transform.localPosition = new Vector3(outCenterDistance.x / 100, outCenterDistance.y / 100, 0);
 		GOR.goNewArmy.transform.localScale = new Vector3(1, 1, 1);
 		GOR.goNewArmy.name = "Over";
 		//紀錄新點座標
@@ -149,7 +149,7 @@ public class EvenDblclickMove : MonoBehaviour
 						GOR.iSelectArmamentID = 27;
 						GOR.iSelectArmyLv = 2;
 						GOR.POL.poolArmyArmamentSpriteR[ipool].sprite = GOR.img_armament[27];
-						GOR.POL.poolArmyNaneSpriteR[ipool].text = GOR.SYS.sGetSer(GOR.sSelectArmyServices) + GOR.iSelectArmyNum + "\n" + GOR.g_sArmyLevel[GOR.iSelectArmyLv];
+						GOR.POL.poolArmyNameText[ipool].text = GOR.SYS.sGetSer(GOR.sSelectArmyServices) + GOR.iSelectArmyNum + "\n" + GOR.g_sArmyLevel[GOR.iSelectArmyLv];
 					}
 					ReCheck();
 
@@ -197,7 +197,7 @@ public class EvenDblclickMove : MonoBehaviour
 						GOR.iSelectArmamentID = 26;
 						GOR.iSelectArmyLv = 1;
 						GOR.POL.poolArmyArmamentSpriteR[ipool].sprite = GOR.img_armament[26];
-						GOR.POL.poolArmyNaneSpriteR[ipool].text = GOR.SYS.sGetSer(GOR.sSelectArmyServices) + GOR.iSelectArmyNum + "\n" + GOR.g_sArmyLevel[GOR.iSelectArmyLv];
+						GOR.POL.poolArmyNameText[ipool].text = GOR.SYS.sGetSer(GOR.sSelectArmyServices) + GOR.iSelectArmyNum + "\n" + GOR.g_sArmyLevel[GOR.iSelectArmyLv];
 					}
 					ReCheck();
 

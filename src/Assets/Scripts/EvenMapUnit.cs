@@ -4,7 +4,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
 
-public partial class EvenMapUnit : MonoBehaviour
+public class EvenMapUnit : MonoBehaviour
 {
     public MAP MAP;
     public GameObject go_Map;
@@ -16,7 +16,7 @@ public partial class EvenMapUnit : MonoBehaviour
     private Touch t1;                        //单指滑动向量
     private Touch t2;                        //双指滑动向量
     private int iMapColoer;
-    private Vector3 vMouseCount;
+    private Vector3 vMouseDelta;
     private Vector3 vdp;
 
     //滑鼠位置(世界座標)
@@ -76,18 +76,18 @@ public partial class EvenMapUnit : MonoBehaviour
             #region  原先的拖动代码
 
             ConvertMousePos(out vMousePos);
-            vMouseCount = vMouseDownPos - vMousePos;
+            vMouseDelta = vMouseDownPos - vMousePos;
             if (Vector2.Distance(vMouseDownPos, vMousePos) > 0.05f)
             {
 
-                this.MAP.fMapX = this.MAP.fMapX + vMouseCount.x * 100 / this.MAP.iScale;
-                this.MAP.fMapY = this.MAP.fMapY + vMouseCount.y * 100 / this.MAP.iScale;
+                this.MAP.fMapX = this.MAP.fMapX + vMouseDelta.x * 100 / this.MAP.iScale;
+                this.MAP.fMapY = this.MAP.fMapY + vMouseDelta.y * 100 / this.MAP.iScale;
 
                 for (int i = 0; i < 4; i++)
                 {
                     if (this.MAP.iMapUnit[i] != 999)
                     {
-                        this.MAP.go_mapUnit[i].transform.position = this.MAP.go_mapUnit[i].transform.position - vMouseCount;
+                        this.MAP.go_mapUnit[i].transform.position = this.MAP.go_mapUnit[i].transform.position - vMouseDelta;
                     }
 
                 }
@@ -95,7 +95,7 @@ public partial class EvenMapUnit : MonoBehaviour
                 if (this.MAP.GOR.iMapMode != 0)
                 {
                     this.MAP.GOR.sp_rangeRader.transform
-                        .position = this.MAP.GOR.sp_rangeRader.transform.position - vMouseCount;
+                        .position = this.MAP.GOR.sp_rangeRader.transform.position - vMouseDelta;
                 }
 
                 //限制map位置

@@ -14,10 +14,10 @@ public class POL : MonoBehaviour
     public List<SpriteRenderer> poolArmyDotSpriteR;
     public List<SpriteRenderer> poolArmyArmamentSpriteR;
     public List<SpriteRenderer> poolArmyFlagSpriteR;
-    public List<TextMesh> poolArmyNaneSpriteR;
+    public List<TextMesh> poolArmyNameText;
     public List<SpriteRenderer> poolCityDotSpriteR;
     public List<SpriteRenderer> poolCityFlagSpriteR;
-    public List<TextMesh> poolCityNaneSpriteR;
+    public List<TextMesh> poolCityNameText;
     public List<RectTransform> poolSituationItemyRectT;
     public List<UnityEngine.UI.Image> poolSituationItemyImage;
     public List<UnityEngine.UI.Text> poolSituationItemyName;
@@ -44,13 +44,13 @@ public class POL : MonoBehaviour
             {
                 poolArmyDotSpriteR.Add(poolGo[pooltotal].transform.GetChild(1).GetComponent<SpriteRenderer>());
                 poolArmyFlagSpriteR.Add(poolGo[pooltotal].transform.GetChild(2).GetComponent<SpriteRenderer>());
-                poolArmyNaneSpriteR.Add(poolGo[pooltotal].transform.GetChild(3).GetComponent<TextMesh>());
+                poolArmyNameText.Add(poolGo[pooltotal].transform.GetChild(3).GetComponent<TextMesh>());
                 poolArmyArmamentSpriteR.Add(poolGo[pooltotal].transform.GetChild(5).GetComponent<SpriteRenderer>());
             }
             if(iSetPoolType==2)
             {
                 poolCityFlagSpriteR.Add(poolGo[pooltotal].transform.GetChild(1).GetComponent<SpriteRenderer>());
-                poolCityNaneSpriteR.Add(poolGo[pooltotal].transform.GetChild(3).GetComponent<TextMesh>());
+                poolCityNameText.Add(poolGo[pooltotal].transform.GetChild(3).GetComponent<TextMesh>());
                 poolCityDotSpriteR.Add(poolGo[pooltotal].transform.GetChild(4).GetComponent<SpriteRenderer>());
             }
             return pooltotal;
