@@ -13,7 +13,6 @@ public class GUIButtonImage : UnityEngine.UI.Image
     //Image點擊範圍用Collider
     public override bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera)
     {
-        bool bHit = ccollider.OverlapPoint(screenPoint);
-        return bHit;
+        return ccollider.OverlapPoint(screenPoint);
     }
 }

@@ -56,12 +56,12 @@ public class GUIMsgSelect : MonoBehaviour
             GOR.ISE.DBCN("UPDATE Map_Mode" + GOR.iGameMode + " SET Alliance=" + iAlliance + " where CountryID =" + iCountryID);
         }
 
-		int iP=PlayerPrefs.GetInt("PlayerCredit", 3);
+		int iCredit=PlayerPrefs.GetInt("PlayerCredit", 3);
 		if(iAlliance==0)
         {
 			GOR.img_playerAllianceFlag.gameObject.SetActive(false);
 			GOR.text_msg.text=GOR.LangSystem.AllianceQuit[GOR.iL];
-			PlayerPrefs.SetInt("PlayerCredit", iP-1);
+			PlayerPrefs.SetInt("PlayerCredit", iCredit-1);
 		}
 		else
         {

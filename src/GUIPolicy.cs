@@ -91,29 +91,29 @@ public class GUIPolicy : MonoBehaviour
                 sSer = "LGDP";
                 sType = "Livelihood";
                 iPlayerRatio = iPlayerPRatio;
-                text_policyTitle.text = GOR.LangSystem.PolicyLNote[GOR.iL]; ;
-                text_policy.text = GOR.LangSystem.PolicyL[GOR.iL]; ;
+                text_policyTitle.text = GOR.LangSystem.PolicyLNote[GOR.iL];
+                text_policy.text = GOR.LangSystem.PolicyL[GOR.iL];
                 break;
             case 1:
                 sSer = "AGDP";
                 sType = "Agriculture";
                 iPlayerRatio = iPlayerARatio;
-                text_policyTitle.text = GOR.LangSystem.PolicyANote[GOR.iL]; ;
-                text_policy.text = GOR.LangSystem.PolicyA[GOR.iL]; ;
+                text_policyTitle.text = GOR.LangSystem.PolicyANote[GOR.iL];
+                text_policy.text = GOR.LangSystem.PolicyA[GOR.iL];
                 break;
             case 2:
                 sSer = "IGDP";
                 sType = "Industry";
                 iPlayerRatio = iPlayerIRatio;
-                text_policyTitle.text = GOR.LangSystem.PolicyINote[GOR.iL]; ;
-                text_policy.text = GOR.LangSystem.PolicyI[GOR.iL]; ;
+                text_policyTitle.text = GOR.LangSystem.PolicyINote[GOR.iL];
+                text_policy.text = GOR.LangSystem.PolicyI[GOR.iL];
                 break;
             case 3:
                 sSer = "BGDP";
                 sType = "Business";
                 iPlayerRatio = iPlayerBRatio;
-                text_policyTitle.text = GOR.LangSystem.PolicyBNote[GOR.iL]; ;
-                text_policy.text = GOR.LangSystem.PolicyB[GOR.iL]; ;
+                text_policyTitle.text = GOR.LangSystem.PolicyBNote[GOR.iL];
+                text_policy.text = GOR.LangSystem.PolicyB[GOR.iL];
                 break;
         }
         text_policyTitle.text = text_policyTitle.text.Replace("\\n", "\n");
@@ -151,9 +151,9 @@ public class GUIPolicy : MonoBehaviour
             int iC = 0;
             while (GOR.ISE.dbReader.Read())
             {
-                float CityCount = GOR.ISE.dbReader.GetInt32(GOR.ISE.dbReader.GetOrdinal(sType));
-                text_topCity[iC].text = GOR.ISE.dbReader["CityName" + GOR.iL].ToString() + " : " + CityCount;
-                slider_topCity[iC].value = CityCount / 1000f;
+                float fCityValue = GOR.ISE.dbReader.GetInt32(GOR.ISE.dbReader.GetOrdinal(sType));
+                text_topCity[iC].text = GOR.ISE.dbReader["CityName" + GOR.iL].ToString() + " : " + fCityValue;
+                slider_topCity[iC].value = fCityValue / 1000f;
                 iC++;
             }
         }
@@ -164,25 +164,25 @@ public class GUIPolicy : MonoBehaviour
     {
         if (toggle_playerRatio[i].isOn && i * 10 != iPlayerRatio)
         {
-            int iNewDroneRatio = i * 10;
+            int iNewRatio = i * 10;
             int iAddRatio = 0;
 
             switch (i)
             {
                 case 0:
-                    iAddRatio = iNewDroneRatio - iPlayerRatio;
+                    iAddRatio = iNewRatio - iPlayerRatio;
                     break;
                 case 1:
-                    iAddRatio = iNewDroneRatio - iPlayerRatio;
+                    iAddRatio = iNewRatio - iPlayerRatio;
                     break;
                 case 2:
-                    iAddRatio = iNewDroneRatio - iPlayerRatio;
+                    iAddRatio = iNewRatio - iPlayerRatio;
                     break;
                 case 3:
-                    iAddRatio = iNewDroneRatio - iPlayerRatio;
+                    iAddRatio = iNewRatio - iPlayerRatio;
                     break;
                 case 4:
-                    iAddRatio = iNewDroneRatio - iPlayerRatio;
+                    iAddRatio = iNewRatio - iPlayerRatio;
                     break;
                 default:
                     break;
@@ -198,17 +198,17 @@ public class GUIPolicy : MonoBehaviour
             }
             else
             {
-                GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET " + sSer + "=" + iNewDroneRatio + " where CountryID = " + GOR.iPlayerCountryID);
-                iPlayerRatio = iNewDroneRatio;
+                GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET " + sSer + "=" + iNewRatio + " where CountryID = " + GOR.iPlayerCountryID);
+                iPlayerRatio = iNewRatio;
             }
             IniCount();
         }
     }
 
-    public string RatioConvertToAdd(int g)
+    public string RatioConvertToAdd(int iRatio)
     {
         string sAdd = string.Empty;
-        switch (g)
+        switch (iRatio)
         {
             case 0:
                 sAdd = "-1";

@@ -176,8 +176,7 @@ public class GUIAlliance : MonoBehaviour
 		GOR.ISE.DBCR("SELECT CountryID FROM Country_Source where CountryN"+GOR.iL+"= '"+dropdown_country.captionText.text.Replace("'","''")+"'");
 		if(GOR.ISE.dbReader.Read())
 		{
-			int iCountryID=GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
-			iSelectCountryID=iCountryID;
+			iSelectCountryID=GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
 		}else{
 			iSelectCountryID=0;
 		}

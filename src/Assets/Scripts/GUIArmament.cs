@@ -77,27 +77,27 @@ public class GUIArmament : MonoBehaviour {
 	public void IniData()
 	{
 		int k=0;
-		long ward=0;
-		long agri=0;
-		long indu=0;
+		long industry=0;
+		long agriculture=0;
+		long business=0;
 		
 		for (int i=0;i<5;i++) {
 			text_cityData [i].text = "0";
 		}
 		GOR.ISE.DBCS ("SELECT sum(Industry) FROM Map_Mode" + GOR.iGameMode + " where CountryID="+GOR.iPlayerCountryID);
 		if (System.Convert.ToString (GOR.ISE.sqlObj) != string.Empty) {
-			ward = System.Convert.ToInt64 (GOR.ISE.sqlObj);
-			text_cityData [0].text = "" + ward;
+			industry = System.Convert.ToInt64 (GOR.ISE.sqlObj);
+			text_cityData [0].text = "" + industry;
 		}
 		GOR.ISE.DBCS ("SELECT sum(Agriculture) FROM Map_Mode" + GOR.iGameMode + " where CountryID="+GOR.iPlayerCountryID);
 		if (System.Convert.ToString (GOR.ISE.sqlObj) != string.Empty) {
-			agri = System.Convert.ToInt64 (GOR.ISE.sqlObj);
-			text_cityData [0].text = "" + ward;
+			agriculture = System.Convert.ToInt64 (GOR.ISE.sqlObj);
+			text_cityData [0].text = "" + industry;
 		}
 		GOR.ISE.DBCS ("SELECT sum(Business) FROM Map_Mode" + GOR.iGameMode + " where CountryID="+GOR.iPlayerCountryID);
 		if (System.Convert.ToString (GOR.ISE.sqlObj) != string.Empty) {
-			indu = System.Convert.ToInt64 (GOR.ISE.sqlObj);
-			text_cityData [1].text = "" + indu;
+			business = System.Convert.ToInt64 (GOR.ISE.sqlObj);
+			text_cityData [1].text = "" + business;
 		}
 		GOR.ISE.DBCS ("SELECT count(*) FROM Map_Mode" + GOR.iGameMode + " where CountryID="+GOR.iPlayerCountryID);
 		if (System.Convert.ToString (GOR.ISE.sqlObj) != string.Empty) {
@@ -120,7 +120,7 @@ public class GUIArmament : MonoBehaviour {
 			
 			int iSGDP=iGDPL+iGDPA+iGDPI+iGDPB;
 			double dPGDP=(100-iSGDP)*0.01;
-			text_cityData [4].text = "" + (int)(indu * 20 * dPGDP * k / iCityNum);
+			text_cityData [4].text = "" + (int)(business * 20 * dPGDP * k / iCityNum);
 		}
 
 		GOR.ISE.DBCR ("SELECT Money,AArmamentID,RArmamentID,FArmamentID,NArmamentID,SArmamentID FROM Country_Mode" + GOR.iGameMode + " where CountryID="+GOR.iPlayerCountryID);
@@ -146,9 +146,9 @@ public class GUIArmament : MonoBehaviour {
 
 						float production=this.GOR.ISE.dbReader.GetFloat(this.GOR.ISE.dbReader.GetOrdinal("Production"));
 						if(i==0){
-							text_armamentProduction[i].text="MP：+"+(int)(production*agri*k/iCityNum)+" / Monthly";
+							text_armamentProduction[i].text="MP：+"+(int)(production*agriculture*k/iCityNum)+" / Monthly";
 						}else{
-							text_armamentProduction[i].text="MP：+"+(int)(production*ward*k/iCityNum)+" / Monthly";
+							text_armamentProduction[i].text="MP：+"+(int)(production*industry*k/iCityNum)+" / Monthly";
 						}
 
 						slider_armamentATK[i].value=this.GOR.ISE.dbReader.GetInt32(this.GOR.ISE.dbReader.GetOrdinal("Power"));
@@ -208,19 +208,19 @@ public class GUIArmament : MonoBehaviour {
 
 	public void SelectArmamaentUPData(){
 
-		int iraid=0,ipcc=0;
+		int iPower=0,iManufacturerID=0;
 		this.GOR.ISE.DBCR2 ("SELECT Power,ManufacturerID FROM Armament where ID="+ArmamentID[iSID]);
 		if (this.GOR.ISE.dbReader2.Read ()) {
-			iraid=this.GOR.ISE.dbReader2.GetInt32(this.GOR.ISE.dbReader2.GetOrdinal("Power"));
-			ipcc=this.GOR.ISE.dbReader2.GetInt16(this.GOR.ISE.dbReader2.GetOrdinal("ManufacturerID"));
+			iPower=this.GOR.ISE.dbReader2.GetInt32(this.GOR.ISE.dbReader2.GetOrdinal("Power"));
+			iManufacturerID=this.GOR.ISE.dbReader2.GetInt16(this.GOR.ISE.dbReader2.GetOrdinal("ManufacturerID"));
 		}
 
-		this.GOR.ISE.DBCR2 ("SELECT Power FROM Armament where ManufacturerID="+GOR.iPlayerCountryID+" and Services='" + GOR.sServices [iSID] +"' and Power>"+iraid +" limit 1");
+		this.GOR.ISE.DBCR2 ("SELECT Power FROM Armament where ManufacturerID="+GOR.iPlayerCountryID+" and Services='" + GOR.sServices [iSID] +"' and Power>"+iPower +" limit 1");
 		if (this.GOR.ISE.dbReader2.Read ()) {
-			ipcc=GOR.iPlayerCountryID;
+			iManufacturerID=GOR.iPlayerCountryID;
 		}
 
-		this.GOR.ISE.DBCR2 ("SELECT ID,Price,Model,Level,Power,Defense,Name" + this.GOR.iL+",Info"+this.GOR.iL +" FROM Armament where  ManufacturerID="+ipcc+" and Services='" + GOR.sServices [iSID] +"' and Power>"+iraid +" limit 1");
+		this.GOR.ISE.DBCR2 ("SELECT ID,Price,Model,Level,Power,Defense,Name" + this.GOR.iL+",Info"+this.GOR.iL +" FROM Armament where  ManufacturerID="+iManufacturerID+" and Services='" + GOR.sServices [iSID] +"' and Power>"+iPower +" limit 1");
 		if (this.GOR.ISE.dbReader2.Read ()) {
 			iUPArmamentID=this.GOR.ISE.dbReader2.GetInt16(this.GOR.ISE.dbReader2.GetOrdinal("ID"));
 			text_armamentInfoUP [5].text = "ATK：" + this.GOR.ISE.dbReader2.GetInt32 (this.GOR.ISE.dbReader2.GetOrdinal ("Power")); 
@@ -248,10 +248,10 @@ public class GUIArmament : MonoBehaviour {
 			text_armamentInfoUP [4].text = "M:" + iUPMoney;
 			imgArmamentInfoUP [0].gameObject.SetActive (true);
 			imgArmamentInfoUP [0].sprite = GOR.img_armament [iUPArmamentID];
-			if (ipcc == 0 || ipcc == GOR.iPlayerCountryID) {
+			if (iManufacturerID == 0 || iManufacturerID == GOR.iPlayerCountryID) {
 				imgArmamentInfoUP [1].gameObject.SetActive (false);
 			} else {
-				imgArmamentInfoUP [1].sprite = GOR.img_allFlag [ipcc];	
+				imgArmamentInfoUP [1].sprite = GOR.img_allFlag [iManufacturerID];	
 				imgArmamentInfoUP [1].gameObject.SetActive (true);
 			}
 		} else {
@@ -300,10 +300,10 @@ public class GUIArmament : MonoBehaviour {
 		if (ipca != 0) {
 			GOR.ISE.DBCR("SELECT CountryID,"+GOR.sSer [iSID] +"ArmamentID FROM Country_Mode"+GOR.iGameMode+" where Alliance = "+ipca);
 			while (GOR.ISE.dbReader.Read()) {
-				int aa= GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal ("CountryID"));
-				int ab = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal (GOR.sSer [iSID] +"ArmamentID"));
-				GOR.ISE.DBCS("SELECT Power FROM Armament where ID = "+ab);
-				GOR.ISE.DBCN("UPDATE Country_Mode"+GOR.iGameMode+" SET "+GOR.sSer [iSID] +"APower = "+System.Convert.ToInt32(GOR.ISE.sqlObj)+" where CountryID = "+aa);
+				int iCountryID= GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal ("CountryID"));
+				int iArmamentID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal (GOR.sSer [iSID] +"ArmamentID"));
+				GOR.ISE.DBCS("SELECT Power FROM Armament where ID = "+iArmamentID);
+				GOR.ISE.DBCN("UPDATE Country_Mode"+GOR.iGameMode+" SET "+GOR.sSer [iSID] +"APower = "+System.Convert.ToInt32(GOR.ISE.sqlObj)+" where CountryID = "+iCountryID);
 			}
 			GOR.ISE.DBCS("SELECT count(*) FROM Country_Mode"+GOR.iGameMode+" where Alliance= "+ipca +" and "+GOR.sSer [iSID] +"APower >"+iapw+"  and CountryID != "+GOR.iPlayerCountryID);
 			if (System.Convert.ToString (GOR.ISE.sqlObj) != string.Empty) {
@@ -334,8 +334,8 @@ public class GUIArmament : MonoBehaviour {
 			int id= GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal ("CountryID"));
 			GOR.POL.poolArmamentItem [ib].transform.GetChild (0).GetComponent<Image> ().sprite = GOR.img_allFlag [id];
 			
-			int ib2 = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal (GOR.sSer [iSID] +"ArmamentID"));
-			GOR.ISE.DBCR2("SELECT Level,Model,Price FROM Armament where ID = "+ib2);
+			int iArmamentID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal (GOR.sSer [iSID] +"ArmamentID"));
+			GOR.ISE.DBCR2("SELECT Level,Model,Price FROM Armament where ID = "+iArmamentID);
 			if (GOR.ISE.dbReader2.Read ()) {
 				GOR.POL.poolArmamentItem [ib].transform.GetChild (1).GetComponent<Text> ().text = GOR.ISE.dbReader2 ["Model"].ToString ();
 				GOR.POL.poolArmamentItem [ib].transform.GetChild (2).GetComponent<Text> ().text = GOR.g_sArmyLevel[GOR.ISE.dbReader2.GetInt32(GOR.ISE.dbReader2.GetOrdinal("Level"))]; 
@@ -344,7 +344,7 @@ public class GUIArmament : MonoBehaviour {
 			
 			GOR.POL.poolArmamentItem [ib].transform.GetChild (4).GetComponent<EvenPublicBtn> ().iType = 1;
 			GOR.POL.poolArmamentItem [ib].transform.GetChild (4).GetComponent<EvenPublicBtn> ().iBtnID = ib;
-			iBuyArmamentID [ib] = ib2;
+			iBuyArmamentID [ib] = iArmamentID;
 		}
 		
 		text_page.text=iPageNow+"/"+iPageAll;	

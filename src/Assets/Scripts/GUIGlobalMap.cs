@@ -48,15 +48,15 @@ public class GUIGlobalMap : MonoBehaviour
 	{
 		for (int i=0;i<goGlobalDomain.transform.childCount;i++)
 		{
-			string s = goGlobalDomain.transform.GetChild(i).name;
+			string sDomain = goGlobalDomain.transform.GetChild(i).name;
 			string sCountryID = string.Empty;
 			
 			
 			if (iDomainType == 0)
 			{
-				GOR.ISE.DBCS("SELECT CountryID FROM Map_Mode" + GOR.iGameMode + " where Domain =" + s + " limit 1 ");
+				GOR.ISE.DBCS("SELECT CountryID FROM Map_Mode" + GOR.iGameMode + " where Domain =" + sDomain + " limit 1 ");
 				sCountryID = Convert.ToString(GOR.ISE.sqlObj);
-				GOR.ISE.DBCR("SELECT CityID FROM Map_Mode" + GOR.iGameMode + " where Domain =" + s + " and CountryID !=" + sCountryID + " limit 1");
+				GOR.ISE.DBCR("SELECT CityID FROM Map_Mode" + GOR.iGameMode + " where Domain =" + sDomain + " and CountryID !=" + sCountryID + " limit 1");
 				if(GOR.ISE.dbReader.Read())
 				{
 					goGlobalDomain.transform.GetChild(i).GetComponent<Image>().color = new Color(1, 1, 1, .5f); 
@@ -73,10 +73,10 @@ public class GUIGlobalMap : MonoBehaviour
 			}
 			else
 			{
-				GOR.ISE.DBCS("SELECT Alliance FROM Map_Mode" + GOR.iGameMode + " where Domain =" + s + " limit 1 ");
+				GOR.ISE.DBCS("SELECT Alliance FROM Map_Mode" + GOR.iGameMode + " where Domain =" + sDomain + " limit 1 ");
 				int iAlliance = Convert.ToInt16(GOR.ISE.sqlObj);
 				
-				GOR.ISE.DBCR("SELECT CityID FROM Map_Mode" + GOR.iGameMode + " where Domain =" + s + " and Alliance !=" + iAlliance + " limit 1");
+				GOR.ISE.DBCR("SELECT CityID FROM Map_Mode" + GOR.iGameMode + " where Domain =" + sDomain + " and Alliance !=" + iAlliance + " limit 1");
 				
 				if (sCountryID=="0" || GOR.ISE.dbReader.Read())
 				{
@@ -106,12 +106,12 @@ public class GUIGlobalMap : MonoBehaviour
 		GOR.ISE.DBCR("SELECT * FROM Country_Mode" + GOR.iGameMode );
 		while(GOR.ISE.dbReader.Read())
 		{
-			int iMYCountryID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
-			GOR.ISE.DBCS("SELECT count(*) FROM Map_Mode" + GOR.iGameMode + " where CountryID=" +  iMYCountryID);
+			int iCountryID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
+			GOR.ISE.DBCS("SELECT count(*) FROM Map_Mode" + GOR.iGameMode + " where CountryID=" +  iCountryID);
 			if (Convert.ToString(GOR.ISE.sqlObj) != string.Empty)
 			{
 				int CityNum = Convert.ToInt16(GOR.ISE.sqlObj);
-				GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET CityNum = "+CityNum+" Where CountryID ="+iMYCountryID);
+				GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET CityNum = "+CityNum+" Where CountryID ="+iCountryID);
 			}		
 		}
 

@@ -21,7 +21,7 @@ public class GUIListItem : MonoBehaviour
 	public int iPanelHeight;
 	public int iPageAll;
 	public int iPageNow;
-	string dbA;
+	string sWhere;
 	int iListType;
 	public int[] iAInviteCountryID;
 	public int[] iAInviteSuccess;
@@ -33,15 +33,15 @@ public class GUIListItem : MonoBehaviour
 		iPageNow = 1;
 		if (t == 1)
 		{
-			this.dbA = " where Alliance=0 and Dominions=0";
+			this.sWhere = " where Alliance=0 and Dominions=0";
 		}
 		else
 		{
-			this.dbA = string.Empty;
+			this.sWhere = string.Empty;
 		}
 		
 		
-		GOR.ISE.DBCS("SELECT count(*) FROM Country_Mode" + GOR.iGameMode+this.dbA);
+		GOR.ISE.DBCS("SELECT count(*) FROM Country_Mode" + GOR.iGameMode+this.sWhere);
 		if (Convert.ToString(GOR.ISE.sqlObj) != string.Empty)
 		{
 			
@@ -55,20 +55,20 @@ public class GUIListItem : MonoBehaviour
 		}
 
 
-		GOR.ISE.DBCR("SELECT * FROM Country_Mode" + GOR.iGameMode+ this.dbA);
+		GOR.ISE.DBCR("SELECT * FROM Country_Mode" + GOR.iGameMode+ this.sWhere);
 		while(GOR.ISE.dbReader.Read())
 		{
-			int iMYCountryID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
-			GOR.ISE.DBCS("SELECT count(*) FROM Map_Mode" + GOR.iGameMode + " where CountryID=" +  iMYCountryID);
+			int iCountryID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
+			GOR.ISE.DBCS("SELECT count(*) FROM Map_Mode" + GOR.iGameMode + " where CountryID=" +  iCountryID);
 			if (Convert.ToString(GOR.ISE.sqlObj) != string.Empty)
 			{
 				int CityNum = Convert.ToInt16(GOR.ISE.sqlObj);
-				GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET CityNum = "+CityNum+" Where CountryID ="+iMYCountryID);
+				GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET CityNum = "+CityNum+" Where CountryID ="+iCountryID);
 			}		
 		}
 
 
-		string sqlstr = "SELECT * FROM Country_Mode" + GOR.iGameMode +this.dbA+ " order by CityNum DESC limit 10";
+		string sqlstr = "SELECT * FROM Country_Mode" + GOR.iGameMode +this.sWhere+ " order by CityNum DESC limit 10";
 		if (t == 1)
 		{
 			ReadDataAI(sqlstr);
@@ -96,18 +96,18 @@ public class GUIListItem : MonoBehaviour
 			GOR.POL.poolCountryInfoItem[z].transform.localScale = new Vector3(1f, 1f, 1f);
 			
 			ui_goCountryList_main.GetComponent<RectTransform>().sizeDelta = new Vector2(0, iPanelHeight);
-			GOR.POL.poolCountryInfoItem[z].transform.transform.localPosition = new Vector3(0,0,0);
+			GOR.POL.poolCountryInfoItem[z].transform.localPosition = new Vector3(0,0,0);
 			
 			int iCID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
-			int iAll = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("Alliance"));
-			if (iAll == 0)
+			int iAllianceID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("Alliance"));
+			if (iAllianceID == 0)
 			{
 				GOR.POL.poolCountryInfoItem[z].transform.GetChild(8).GetComponent<Image>().color = new Color(0, 0, 0, 0);
 			}
 			else
 			{
 				GOR.POL.poolCountryInfoItem[z].transform.GetChild(8).GetComponent<Image>().color = new Color(1, 1, 1, 1);
-				GOR.POL.poolCountryInfoItem[z].transform.GetChild(8).GetComponent<Image>().sprite = GOR.img_allianceFlag[iAll];
+				GOR.POL.poolCountryInfoItem[z].transform.GetChild(8).GetComponent<Image>().sprite = GOR.img_allianceFlag[iAllianceID];
 			}
 			GOR.POL.poolCountryInfoItem[z].transform.GetChild(9).GetComponent<Image>().sprite = GOR.img_allFlag[iCID];
 			GOR.POL.poolCountryInfoItem[z].transform.GetChild(10).GetComponent<Text>().text = GOR.ISE.dbReader["CountryN" + GOR.iL].ToString();
@@ -168,7 +168,7 @@ public class GUIListItem : MonoBehaviour
 			GOR.POL.poolCountryInfoItemAI[z].transform.localScale = new Vector3(1f, 1f, 1f);
 			
 			ui_goCountryListAI_main.GetComponent<RectTransform>().sizeDelta = new Vector2(0, iPanelHeight);
-			GOR.POL.poolCountryInfoItemAI[z].transform.transform.localPosition = new Vector3(0,0,0);
+			GOR.POL.poolCountryInfoItemAI[z].transform.localPosition = new Vector3(0,0,0);
 			
 			int iCID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
 			int iRelation = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("Relation"));
@@ -269,15 +269,15 @@ long GetArmyDataCity(string type, int cid)
 			GOR.text_msg.text = GOR.LangSystem.AllianceJoinSuccess[GOR.iL];
 			
 			GOR.ISE.DBCS("SELECT Alliance FROM Country_Mode" + GOR.iGameMode + " where CountryID =" + GOR.iPlayerCountryID);
-			int iMYAll = Convert.ToInt16(GOR.ISE.sqlObj);
+			int iPlayerAlliance = Convert.ToInt16(GOR.ISE.sqlObj);
 			
-			GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode +" SET Alliance = " + iMYAll +",Relation = 0 where CountryID = "+iAInviteCountryID[iBtnID]+" or Dominions ="+iAInviteCountryID[iBtnID]);
-			GOR.ISE.DBCN("UPDATE Map_Mode" + GOR.iGameMode +" SET Alliance=" + iMYAll +" where CountryID ="+iAInviteCountryID[iBtnID]);
+			GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode +" SET Alliance = " + iPlayerAlliance +",Relation = 0 where CountryID = "+iAInviteCountryID[iBtnID]+" or Dominions ="+iAInviteCountryID[iBtnID]);
+			GOR.ISE.DBCN("UPDATE Map_Mode" + GOR.iGameMode +" SET Alliance=" + iPlayerAlliance +" where CountryID ="+iAInviteCountryID[iBtnID]);
 			GOR.ISE.DBCR("SELECT CountryID FROM Country_Mode" + GOR.iGameMode +" where Dominions = " +iAInviteCountryID[iBtnID]);
 			while(GOR.ISE.dbReader.Read())
 			{
 				int iBeDomID = GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("CountryID"));
-				GOR.ISE.DBCN("UPDATE Map_Mode" + GOR.iGameMode +" SET Alliance=" + iMYAll +" where CountryID ="+iBeDomID);
+				GOR.ISE.DBCN("UPDATE Map_Mode" + GOR.iGameMode +" SET Alliance=" + iPlayerAlliance +" where CountryID ="+iBeDomID);
 			}
 		}
 		else
@@ -301,7 +301,7 @@ long GetArmyDataCity(string type, int cid)
 	
 	public void PagaRefresh()
 	{
-		string sqlstr = "SELECT * FROM Country_Mode" + GOR.iGameMode + this.dbA + " order by CityNum DESC limit 10 offset " + (iPageNow - 1)*10;
+		string sqlstr = "SELECT * FROM Country_Mode" + GOR.iGameMode + this.sWhere + " order by CityNum DESC limit 10 offset " + (iPageNow - 1)*10;
 		if (iListType == 1)
 		{
 			ReadDataAI(sqlstr);
@@ -320,7 +320,7 @@ long GetArmyDataCity(string type, int cid)
 				if (iPageNow != 1)
 				{
 					this.iPageNow--;
-					string sqlstr = "SELECT * FROM Country_Mode" + GOR.iGameMode + this.dbA + " order by CityNum DESC limit 10 offset " + (iPageNow - 1)*10;
+					string sqlstr = "SELECT * FROM Country_Mode" + GOR.iGameMode + this.sWhere + " order by CityNum DESC limit 10 offset " + (iPageNow - 1)*10;
 					if (iListType == 1)
 					{
 						ReadDataAI(sqlstr);
@@ -335,7 +335,7 @@ long GetArmyDataCity(string type, int cid)
 				if (iPageNow != iPageAll)
 				{
 					this.iPageNow++;
-					string sqlstr = "SELECT * FROM Country_Mode" + GOR.iGameMode + this.dbA + " order by CityNum DESC limit 10 offset " + (iPageNow - 1)*10;
+					string sqlstr = "SELECT * FROM Country_Mode" + GOR.iGameMode + this.sWhere + " order by CityNum DESC limit 10 offset " + (iPageNow - 1)*10;
 					if (iListType == 1)
 					{
 						ReadDataAI(sqlstr);
