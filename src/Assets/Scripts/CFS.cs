@@ -49,28 +49,28 @@ public class CFS : MonoBehaviour
         }
     }
 
-    private void ModeChangeObserve(int iData, int iGoTo)
+    private void ModeChangeObserve(int iToMode, int iFromMode)
     {
         this.GOR.goUILoading.SetActive(true);
-        string data="";
-        switch(iData)
+        string sDate="";
+        switch(iToMode)
         {
             case 2://0-1
-                GOR.ISE.DBCS("SELECT strftime('%Y-%m-%d',Date) as DD FROM System where ModeID ="+iGoTo);//取得日期
-                data = Convert.ToString(GOR.ISE.sqlObj);
-                GOR.ISE.DBCN("UPDATE System SET Date=date('" + data + "'),PlayerAllianceCredit = 2,PlayerCountryID = 0 where ModeID =" + iData);
+                GOR.ISE.DBCS("SELECT strftime('%Y-%m-%d',Date) as DD FROM System where ModeID ="+iFromMode);//取得日期
+                sDate = Convert.ToString(GOR.ISE.sqlObj);
+                GOR.ISE.DBCN("UPDATE System SET Date=date('" + sDate + "'),PlayerAllianceCredit = 2,PlayerCountryID = 0 where ModeID =" + iToMode);
                 break;
             default://1-0
                 //變更日期
-                GOR.ISE.DBCS("SELECT strftime('%Y-%m-%d',Date) as DD FROM System where ModeID =" + iGoTo);//取得日期
-                data = Convert.ToString(GOR.ISE.sqlObj);
-                GOR.ISE.DBCN("UPDATE System SET Date=date('" + data + "'),PlayerAllianceCredit = 2 where ModeID =" + iData);
+                GOR.ISE.DBCS("SELECT strftime('%Y-%m-%d',Date) as DD FROM System where ModeID =" + iFromMode);//取得日期
+                sDate = Convert.ToString(GOR.ISE.sqlObj);
+                GOR.ISE.DBCN("UPDATE System SET Date=date('" + sDate + "'),PlayerAllianceCredit = 2 where ModeID =" + iToMode);
                 break;
         }
 
-        GOR.ISE.SqlCopy("Country_Mode" + iData, "Country_Mode" + iGoTo);
-        GOR.ISE.SqlCopy("Map_Mode" + iData, "Map_Mode" + iGoTo);
-        GOR.ISE.SqlCopy("MapArmy_Mode" + iData, "MapArmy_Mode" + iGoTo);
+        GOR.ISE.SqlCopy("Country_Mode" + iToMode, "Country_Mode" + iFromMode);
+        GOR.ISE.SqlCopy("Map_Mode" + iToMode, "Map_Mode" + iFromMode);
+        GOR.ISE.SqlCopy("MapArmy_Mode" + iToMode, "MapArmy_Mode" + iFromMode);
         GOR.ISE.db.Close();
         SceneManager.LoadScene("Start");
     }

@@ -17,7 +17,7 @@ public class ISE : MonoBehaviour
     public object sqlObj;
     public void DBConnection()
     {
-        db = new SqliteConnection(("Data Source=" + Application.persistentDataPath) + "/Data8.db");
+        db = new SqliteConnection("Data Source=" + Application.persistentDataPath + "/Data8.db");
         db.Open();
         dbCmd0 = db.CreateCommand();
         dbCmd = db.CreateCommand();

@@ -221,18 +221,17 @@ public class IniStart : MonoBehaviour
         while (ISE.dbReader.Read())
         {
             //檢查年分是否為開始年,如果是代表不存在
-            string Sdate = ISE.dbReader["D"].ToString();
+            string sYear = ISE.dbReader["D"].ToString();
 
-            if (Sdate != "1913")
+            if (sYear != "1913")
             {
                 string sDDate = ISE.dbReader["DD"].ToString();
                 string sSDate = ISE.dbReader["SD"].ToString();
                 string sCountry = string.Empty;
                 string sAlliance = string.Empty;
                 int iCID = ISE.dbReader.GetInt16(ISE.dbReader.GetOrdinal("PlayerCountryID"));
-                int iAC = ISE.dbReader.GetInt16(ISE.dbReader.GetOrdinal("PlayerAllianceCredit"));
                 iGameModeCountryID[Num] = iCID;
-                iPlayerAllianceCredit[Num] = iAC;
+                iPlayerAllianceCredit[Num] = ISE.dbReader.GetInt16(ISE.dbReader.GetOrdinal("PlayerAllianceCredit"));
                 if (Num != 2)
                 {
                     ISE.DBCR2("SELECT CountryN" + iL + ",Alliance" + " FROM  Country_Mode" + Num + " where CountryID=" + iCID);
@@ -250,7 +249,7 @@ public class IniStart : MonoBehaviour
                 }
                 else
                 {
-                    text_LoadGameMode[Num].text = sSDate + "  >>>  " + sDDate; ;
+                    text_LoadGameMode[Num].text = sSDate + "  >>>  " + sDDate;
                 }
             }
             else
@@ -364,8 +363,7 @@ public class IniStart : MonoBehaviour
         ISE.DBCR("SELECT CountryID FROM Country_Source where CountryN" + iL + "= '"+ dropdown_country.captionText.text.Replace("'", "''") +"'");
         if (ISE.dbReader.Read())
         {
-            int iCn = ISE.dbReader.GetInt16(ISE.dbReader.GetOrdinal("CountryID"));   
-            iSelectCountryID = iCn;
+            iSelectCountryID = ISE.dbReader.GetInt16(ISE.dbReader.GetOrdinal("CountryID"));
         }
         else
         {

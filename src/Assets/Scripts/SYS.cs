@@ -65,8 +65,7 @@ public class SYS : MonoBehaviour
 
     public void MainButtomMenuGroup(GameObject GO)
     {
-        int a = ui_mainButtomMenuGroup.Length;
-        for (int i = 0; i < a; i++)
+        for (int i = 0; i < ui_mainButtomMenuGroup.Length; i++)
         {
             ui_mainButtomMenuGroup[i].SetActive(false);
         }
@@ -75,8 +74,7 @@ public class SYS : MonoBehaviour
 
     public void MainButtomMenuChildGroup(GameObject GO)
     {
-        int a = ui_mainButtomMenuChildGroup.Length;
-        for (int i = 0; i < a; i++)
+        for (int i = 0; i < ui_mainButtomMenuChildGroup.Length; i++)
         {
             ui_mainButtomMenuChildGroup[i].SetActive(false);
         }

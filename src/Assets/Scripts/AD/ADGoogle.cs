@@ -88,7 +88,7 @@ public class ADGoogle : MonoBehaviour
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {        
-        GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET Money = Money+15000 where CountryID = " + GOR.iPlayerCountryID + "");
+        GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET Money = Money+15000 where CountryID = " + GOR.iPlayerCountryID);
         GOR.ui_PanelText.SetActive(true);
         GOR.GUITextGroup.goTextPanelAD[1].SetActive(true);
         GOR.GUITextGroup.goTextPanelAD[0].SetActive(false);
@@ -98,7 +98,7 @@ public class ADGoogle : MonoBehaviour
     public void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         
-        GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET Money = Money+1000 where CountryID = " + GOR.iPlayerCountryID + "");
+        GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET Money = Money+1000 where CountryID = " + GOR.iPlayerCountryID);
         GOR.GUITextGroup.goTextPanelAD[0].SetActive(true);
         GOR.GUITextGroup.goTextPanelAD[1].SetActive(false);
         GOR.ui_PanelText.SetActive(true);  

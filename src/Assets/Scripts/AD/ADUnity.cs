@@ -82,7 +82,7 @@ public class ADUnity : MonoBehaviour
         {
             case ShowResult.Finished:
                 // 獎勵
-                GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET Money = Money+15000 where CountryID = " + GOR.iPlayerCountryID + "");
+                GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET Money = Money+15000 where CountryID = " + GOR.iPlayerCountryID);
                 GOR.ui_PanelText.SetActive(true);
                 GOR.GUITextGroup.goTextPanelAD[1].SetActive(true);
                 GOR.GUITextGroup.goTextPanelAD[0].SetActive(false);
@@ -91,7 +91,7 @@ public class ADUnity : MonoBehaviour
                 break;
             case ShowResult.Failed:
                 //獎勵
-                GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET Money = Money+1000 where CountryID = " + GOR.iPlayerCountryID + "");
+                GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode + " SET Money = Money+1000 where CountryID = " + GOR.iPlayerCountryID);
                 GOR.GUITextGroup.goTextPanelAD[0].SetActive(true);
                 GOR.GUITextGroup.goTextPanelAD[1].SetActive(false);
                 GOR.ui_PanelText.SetActive(true);
