@@ -165,10 +165,10 @@ public class AIWar : MonoBehaviour
 
                                 
                                 if (cityNumber < 5) {
-                                    int a = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ( GOR.sSer [i] + "ArmamentID"));
+                                    int allyArmamentID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ( GOR.sSer [i] + "ArmamentID"));
                                 
 
-                                    GOR.ISE.DBCS ("SELECT Power FROM Armament where ID = " + a);
+                                    GOR.ISE.DBCS ("SELECT Power FROM Armament where ID = " + allyArmamentID);
 
                                     int AIPower = Convert.ToInt32 (GOR.ISE.sqlObj);
 

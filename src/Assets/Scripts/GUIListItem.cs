@@ -113,19 +113,19 @@ public class GUIListItem : MonoBehaviour
 			GOR.POL.poolCountryInfoItem[z].transform.GetChild(10).GetComponent<Text>().text = GOR.ISE.dbReader["CountryN" + GOR.iL].ToString();
 			GOR.POL.poolCountryInfoItem[z].transform.GetChild(11).GetComponent<Text>().text = GOR.ISE.dbReader["CityNum"].ToString();
 			
-			long i0 = GetArmyDataCity("Army", iCID);
-			long i1 = GetArmyDataCity("Armor", iCID);
-			long i2 = GetArmyDataCity("Fighter", iCID);
-			long i3 = GetArmyDataCity("Warship", iCID);
-			long i4 = GetArmyDataMap(GOR.ISE.dbReader["AArmamentID"].ToString(), iCID);
-			long i5 = GetArmyDataMap(GOR.ISE.dbReader["RArmamentID"].ToString(), iCID);
-			long i6 = GetArmyDataMap(GOR.ISE.dbReader["FArmamentID"].ToString(), iCID);
-			long i7 = GetArmyDataMap(GOR.ISE.dbReader["NArmamentID"].ToString(), iCID);
+			long armyCity = GetArmyDataCity("Army", iCID);
+			long armorCity = GetArmyDataCity("Armor", iCID);
+			long fighterCity = GetArmyDataCity("Fighter", iCID);
+			long warshipCity = GetArmyDataCity("Warship", iCID);
+			long armyMap = GetArmyDataMap(GOR.ISE.dbReader["AArmamentID"].ToString(), iCID);
+			long armorMap = GetArmyDataMap(GOR.ISE.dbReader["RArmamentID"].ToString(), iCID);
+			long fighterMap = GetArmyDataMap(GOR.ISE.dbReader["FArmamentID"].ToString(), iCID);
+			long warshipMap = GetArmyDataMap(GOR.ISE.dbReader["NArmamentID"].ToString(), iCID);
 			
-			GOR.POL.poolCountryInfoItem[z].transform.GetChild(12).GetComponent<Text>().text = Convert.ToString(i0 + i4);
-			GOR.POL.poolCountryInfoItem[z].transform.GetChild(13).GetComponent<Text>().text = Convert.ToString(i1 + i5);
-			GOR.POL.poolCountryInfoItem[z].transform.GetChild(14).GetComponent<Text>().text = Convert.ToString(i2 + i6);
-			GOR.POL.poolCountryInfoItem[z].transform.GetChild(15).GetComponent<Text>().text = Convert.ToString(i3 + i7);
+			GOR.POL.poolCountryInfoItem[z].transform.GetChild(12).GetComponent<Text>().text = Convert.ToString(armyCity + armyMap);
+			GOR.POL.poolCountryInfoItem[z].transform.GetChild(13).GetComponent<Text>().text = Convert.ToString(armorCity + armorMap);
+			GOR.POL.poolCountryInfoItem[z].transform.GetChild(14).GetComponent<Text>().text = Convert.ToString(fighterCity + fighterMap);
+			GOR.POL.poolCountryInfoItem[z].transform.GetChild(15).GetComponent<Text>().text = Convert.ToString(warshipCity + warshipMap);
 			
 		}
 		
@@ -142,18 +142,18 @@ public class GUIListItem : MonoBehaviour
 		GOR.ISE.DBCR(sqlstr);
 		GOR.ISE.DBCR2("SELECT * FROM Country_Mode" + GOR.iGameMode + " where CountryID=" + GOR.iPlayerCountryID);
 		GOR.ISE.dbReader2.Read();
-		long i0 = GetArmyDataCity("Army", GOR.iPlayerCountryID);
-		long i1 = GetArmyDataCity("Armor", GOR.iPlayerCountryID);
-		long i2 = GetArmyDataCity("Fighter", GOR.iPlayerCountryID);
-		long i3 = GetArmyDataCity("Warship", GOR.iPlayerCountryID);
-		long i4 = GetArmyDataCity("Submarine", GOR.iPlayerCountryID);
-		long i5 = GetArmyDataMap(GOR.ISE.dbReader2["AArmamentID"].ToString(), GOR.iPlayerCountryID);
-		long i6 = GetArmyDataMap(GOR.ISE.dbReader2["RArmamentID"].ToString(), GOR.iPlayerCountryID);
-		long i7 = GetArmyDataMap(GOR.ISE.dbReader2["FArmamentID"].ToString(), GOR.iPlayerCountryID);
-		long i8 = GetArmyDataMap(GOR.ISE.dbReader2["NArmamentID"].ToString(), GOR.iPlayerCountryID);
-		long i9 = GetArmyDataMap(GOR.ISE.dbReader2["SArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long armyCity = GetArmyDataCity("Army", GOR.iPlayerCountryID);
+		long armorCity = GetArmyDataCity("Armor", GOR.iPlayerCountryID);
+		long fighterCity = GetArmyDataCity("Fighter", GOR.iPlayerCountryID);
+		long warshipCity = GetArmyDataCity("Warship", GOR.iPlayerCountryID);
+		long submarineCity = GetArmyDataCity("Submarine", GOR.iPlayerCountryID);
+		long armyMap = GetArmyDataMap(GOR.ISE.dbReader2["AArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long armorMap = GetArmyDataMap(GOR.ISE.dbReader2["RArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long fighterMap = GetArmyDataMap(GOR.ISE.dbReader2["FArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long warshipMap = GetArmyDataMap(GOR.ISE.dbReader2["NArmamentID"].ToString(), GOR.iPlayerCountryID);
+		long submarineMap = GetArmyDataMap(GOR.ISE.dbReader2["SArmamentID"].ToString(), GOR.iPlayerCountryID);
 		
-		double dMY = Math.Round((i0+i5+(i1+i6)*10+(i2+i7)*100+(i3+i8)*1000+(i4+i9)*1000)*0.00001, 2);
+		double dMY = Math.Round((armyCity+armyMap+(armorCity+armorMap)*10+(fighterCity+fighterMap)*100+(warshipCity+warshipMap)*1000+(submarineCity+submarineMap)*1000)*0.00001, 2);
 		GOR.ISE.DBCS("SELECT count(*) FROM Map_Mode" + GOR.iGameMode + " where CountryID="+ GOR.iPlayerCountryID);
 		double iMyCity = Math.Round( Convert.ToInt16(GOR.ISE.sqlObj)/200f, 1)*10;
 		
@@ -180,9 +180,9 @@ public class GUIListItem : MonoBehaviour
 			GOR.POL.poolCountryInfoItemAI[z].transform.GetChild(11).GetComponent<EvenPublicBtn>().iBtnID = z;
 			iAInviteCountryID[z] = iCID;
 			GOR.ISE.DBCS("SELECT strftime('%Y',Date) as DD FROM System where ModeID ="+GOR.iGameMode);
-			int DD=Convert.ToInt16(GOR.ISE.sqlObj);
+			int iYear=Convert.ToInt16(GOR.ISE.sqlObj);
 			
-			if(DD>=iRelation+5)
+			if(iYear>=iRelation+5)
 			{
 				GOR.POL.poolCountryInfoItemAI[z].transform.GetChild(11).gameObject.SetActive(true);
 				GOR.POL.poolCountryInfoItemAI[z].transform.GetChild(12).gameObject.SetActive(false);
@@ -194,17 +194,17 @@ public class GUIListItem : MonoBehaviour
 				GOR.POL.poolCountryInfoItemAI[z].transform.GetChild(12).GetComponent<Text>().text=Convert.ToString(iRelation+5);
 			}
 			
-			i0 = GetArmyDataCity("Army", iCID);
-			i1 = GetArmyDataCity("Armor", iCID);
-			i2 = GetArmyDataCity("Fighter", iCID);
-			i3 = GetArmyDataCity("Warship", iCID);
-			i4 = GetArmyDataCity("Submarine", iCID);
-			i5 = GetArmyDataMap(GOR.ISE.dbReader["AArmamentID"].ToString(), iCID);
-			i6 = GetArmyDataMap(GOR.ISE.dbReader["RArmamentID"].ToString(), iCID);
-			i7 = GetArmyDataMap(GOR.ISE.dbReader["FArmamentID"].ToString(), iCID);
-			i8 = GetArmyDataMap(GOR.ISE.dbReader["NArmamentID"].ToString(), iCID);
-			i9 = GetArmyDataMap(GOR.ISE.dbReader["SArmamentID"].ToString(), iCID);
-			double dAI= Math.Round((i0+i5+(i1+i6)*10+(i2+i7)*100+(i3+i8)*1000+(i4+i9)*1000)*0.00001, 2);
+			armyCity = GetArmyDataCity("Army", iCID);
+			armorCity = GetArmyDataCity("Armor", iCID);
+			fighterCity = GetArmyDataCity("Fighter", iCID);
+			warshipCity = GetArmyDataCity("Warship", iCID);
+			submarineCity = GetArmyDataCity("Submarine", iCID);
+			armyMap = GetArmyDataMap(GOR.ISE.dbReader["AArmamentID"].ToString(), iCID);
+			armorMap = GetArmyDataMap(GOR.ISE.dbReader["RArmamentID"].ToString(), iCID);
+			fighterMap = GetArmyDataMap(GOR.ISE.dbReader["FArmamentID"].ToString(), iCID);
+			warshipMap = GetArmyDataMap(GOR.ISE.dbReader["NArmamentID"].ToString(), iCID);
+			submarineMap = GetArmyDataMap(GOR.ISE.dbReader["SArmamentID"].ToString(), iCID);
+			double dAI= Math.Round((armyCity+armyMap+(armorCity+armorMap)*10+(fighterCity+fighterMap)*100+(warshipCity+warshipMap)*1000+(submarineCity+submarineMap)*1000)*0.00001, 2);
 			GOR.POL.poolCountryInfoItemAI[z].transform.GetChild(9).GetComponent<Text>().text = Convert.ToString(dAI);
 			
 			
@@ -263,8 +263,8 @@ long GetArmyDataCity(string type, int cid)
 		}
 		
 		
-		int iSuccess = Random.Range(0, 101);
-		if (iSuccess > 100 - iAInviteSuccess[iBtnID])
+		int iRoll = Random.Range(0, 101);
+		if (iRoll > 100 - iAInviteSuccess[iBtnID])
 		{
 			GOR.text_msg.text = GOR.LangSystem.AllianceJoinSuccess[GOR.iL];
 			
@@ -285,8 +285,8 @@ long GetArmyDataCity(string type, int cid)
 			GOR.text_msg.text = GOR.LangSystem.NoAlliance[GOR.iL];
 			
 			GOR.ISE.DBCS("SELECT strftime('%Y',Date) as DD FROM System where ModeID ="+GOR.iGameMode);
-			string strDD=Convert.ToString(GOR.ISE.sqlObj);
-			GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode +" SET Relation = "+strDD+" where CountryID = "+iAInviteCountryID[iBtnID]);
+			string sYear=Convert.ToString(GOR.ISE.sqlObj);
+			GOR.ISE.DBCN("UPDATE Country_Mode" + GOR.iGameMode +" SET Relation = "+sYear+" where CountryID = "+iAInviteCountryID[iBtnID]);
 		}
 		
 		
