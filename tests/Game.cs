@@ -24,7 +24,7 @@ public static class Game
         return Scenes.Get<IniStart>();
     }
 
-    // The J2 steps: a standard game as that country, in the Main scene.
+    // The steps of a standard game as that country, in the Main scene.
     public static GOR NewGame(string country, int mode = 0)
     {
         IniStart ini = Start();

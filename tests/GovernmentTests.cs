@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// J15-J22: policy, military command, alliances, invitations, ranking, armament, colonies, world overview.
+// Policy, military command, alliances, invitations, ranking, armament, colonies, world overview.
 public class GovernmentTests
 {
     static void Press(GameObject button)

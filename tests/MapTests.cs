@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J7-J14: the map, the city panel and orders, deploying troops, commanding armies.
+// The map, the city panel and orders, deploying troops, commanding armies.
 public class MapTests
 {
     // The active map icon of that name: a city (5 children) or an army (6).
@@ -302,7 +302,7 @@ public class MapTests
         Assert.False(gor.MAP.goPlayerFreeArmy.activeSelf);
     }
 
-    // J12 on an army deployed last month: its own icon is marked, no city's icon of the same number.
+    // On an army deployed last month: its own icon is marked, no city's icon of the same number.
     [Fact]
     public void StandbyMarksTheArmysOwnIcon()
     {

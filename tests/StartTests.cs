@@ -30,7 +30,7 @@ public class StartTests
         Assert.Equal(Game.Long("SELECT x_axis FROM Map_Mode0 WHERE CountryID=4 AND Capital=1"), (long)gor.MAP.fMapX);
     }
 
-    // J1: the first run takes the system's language and keeps it; one the database lacks reads English names.
+    // The first run takes the system's language and keeps it; one the database lacks reads English names.
     [Fact]
     public void FirstRunTakesTheSystemLanguageAndKeepsIt()
     {
@@ -60,7 +60,7 @@ public class StartTests
         }
     }
 
-    // J2: the sorted list, no game without a country, then the chosen country at war in 1914.
+    // The sorted list, no game without a country, then the chosen country at war in 1914.
     [Fact]
     public void NewStandardGameNeedsACountryAndPutsItAtWar()
     {
@@ -85,7 +85,7 @@ public class StartTests
         Assert.Equal("1914-01|79", Game.Scalar("SELECT strftime('%Y-%m',Date)||'|'||PlayerCountryID FROM System WHERE ModeID=0"));
     }
 
-    // J2: the Conch union (87) is listed only once bought, and is given back when another country is played.
+    // The Conch union (87) is listed only once bought, and is given back when another country is played.
     [Fact]
     public void ConchUnionFollowsItsUnlock()
     {
@@ -110,7 +110,7 @@ public class StartTests
         Assert.Equal(87, ini.dropdown_country.options.Count);
     }
 
-    // J3: a free game deals the world at random; a country left without a city gets city 271; observe has no player.
+    // A free game deals the world at random; a country left without a city gets city 271; observe has no player.
     [Fact]
     public void FreeGameDealsTheWorldAndObserveHasNoPlayer()
     {
@@ -136,7 +136,7 @@ public class StartTests
         Assert.Equal("0|1914-01", Game.Scalar("SELECT PlayerCountryID||'|'||strftime('%Y-%m',Date) FROM System WHERE ModeID=2"));
     }
 
-    // J4: the slots' summaries; an empty slot does nothing; a filled one opens with its own country and mode.
+    // The slots' summaries; an empty slot does nothing; a filled one opens with its own country and mode.
     [Fact]
     public void LoadGameOpensAFilledSlotOnly()
     {
@@ -157,7 +157,7 @@ public class StartTests
         Assert.Equal(4, gor.iPlayerCountryID);
     }
 
-    // J5: music and language switches, kept for the next start.
+    // Music and language switches, kept for the next start.
     [Fact]
     public void SettingsSwitchMusicAndLanguage()
     {
@@ -180,7 +180,7 @@ public class StartTests
         Assert.Equal(3, ini.iL);
     }
 
-    // J6: links, the missing tutorial, leaving.
+    // Links, the missing tutorial, leaving.
     [Fact]
     public void LinksTutorialAndQuit()
     {

@@ -29,7 +29,7 @@ public class SystemTests
         return Scenes.Get<GOR>();
     }
 
-    // J24: the observer's HUD is hidden, turns follow one another until stopped, the map position is kept.
+    // The observer's HUD is hidden, turns follow one another until stopped, the map position is kept.
     [Fact]
     public void ObserverTurnsRunUntilStoppedAndTheMapPositionIsKept()
     {
@@ -68,7 +68,7 @@ public class SystemTests
         Assert.Equal(y, gor.MAP.fMapY, 2);
     }
 
-    // J25: 191403 copies the game into the observe slot, 419103 back; 14150101 unlocks colonies; no copy from observe.
+    // 191403 copies the game into the observe slot, 419103 back; 14150101 unlocks colonies; no copy from observe.
     [Fact]
     public void CodesCopyTheSaveBetweenSlotsAndUnlockColonies()
     {
@@ -103,7 +103,7 @@ public class SystemTests
         Assert.Equal("Start", Scenes.Follow());
     }
 
-    // J26: one bottom panel open at a time, the full-screen cover kept for a message, leaving for Start, Main or out.
+    // One bottom panel open at a time, the full-screen cover kept for a message, leaving for Start, Main or out.
     [Fact]
     public void SystemMenuPanelsCoverAndLeaving()
     {

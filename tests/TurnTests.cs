@@ -16,7 +16,7 @@ public class TurnTests
         return gor.POL.poolSituationItem.Where(r => r.activeSelf).Select(r => r.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text).ToArray();
     }
 
-    // J23: income, production, AI purchases and attacks, report rows; then date, free armies, HUD.
+    // Income, production, AI purchases and attacks, report rows; then date, free armies, HUD.
     [Fact]
     public void EndOfMonthRunsTheWorldAndOpensTheNextMonth()
     {
@@ -56,7 +56,7 @@ public class TurnTests
         Assert.Equal(0, Game.Long("SELECT count(*) FROM Country_update WHERE Money != (SELECT Money FROM Country_Mode0 m WHERE m.CountryID=Country_update.CountryID)"));
     }
 
-    // J23: an undefended city falls to the attacker; its owner, left without a city, is removed;
+    // An undefended city falls to the attacker; its owner, left without a city, is removed;
     // the attacker, left without an army, raises new ones from the nearest city.
     [Fact]
     public void AnUndefendedCityIsTakenAndItsLastOwnerRemoved()
@@ -76,7 +76,7 @@ public class TurnTests
         Assert.Contains("Istrania Attack Helistan Gralmoor City,taken", Rows(gor));
     }
 
-    // J23: the player without a city loses; no rival left wins; a finished game starts no turn.
+    // The player without a city loses; no rival left wins; a finished game starts no turn.
     [Fact]
     public void TheMonthEndsInDefeatOrVictory()
     {
@@ -101,7 +101,7 @@ public class TurnTests
         Assert.Equal("1914-02", Game.Scalar("SELECT strftime('%Y-%m',Date) FROM System WHERE ModeID=0"));
     }
 
-    // J4: the slot of a lost game opens Main with the game over shown.
+    // The slot of a lost game opens Main with the game over shown.
     [Fact]
     public void ALostGameLoadsWithTheGameOver()
     {
@@ -117,7 +117,7 @@ public class TurnTests
         Assert.True(Scenes.Get<GOR>().ui_gameOver.activeSelf);
     }
 
-    // J23/J24: in observe mode one month follows another until the observer stops them.
+    // In observe mode one month follows another until the observer stops them.
     [Fact]
     public void ObserveModeRunsMonthAfterMonthUntilStopped()
     {
@@ -136,7 +136,7 @@ public class TurnTests
         Assert.False(Clock.Pending);
     }
 
-    // J27: the stand-ins never have an ad; the SDK callbacks grant the reward and show the panel text.
+    // The stand-ins never have an ad; the SDK callbacks grant the reward and show the panel text.
     [Fact]
     public void AdsGrantNothingHereAndTheCallbacksReward()
     {
@@ -163,7 +163,7 @@ public class TurnTests
         Assert.Equal((money + 32000).ToString(), gor.text_playerMoney.text);
     }
 
-    // J28: a double click places "NewCity"; complete fields insert the city and the country, an empty one nothing.
+    // A double click places "NewCity"; complete fields insert the city and the country, an empty one nothing.
     [Fact]
     public void MapEditorAddsCitiesAndCountries()
     {
@@ -208,7 +208,7 @@ public class TurnTests
         Assert.Equal("5|2|50000|Free O'Land", Game.Scalar("SELECT Policy||'|'||Alliance||'|'||Money||'|'||CountryN2 FROM Country_Source WHERE CountryN0='Freeland'"));
     }
 
-    // J29: the polygon button answers clicks inside its diamond only.
+    // The polygon button answers clicks inside its diamond only.
     [Fact]
     public void PolygonButtonHitsInsideItsColliderOnly()
     {
