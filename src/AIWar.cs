@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
+using System.Globalization;
 using Mono.Data.Sqlite;
 using UnityEngine;
 using UnityEngine.UI;
@@ -262,10 +263,10 @@ public class AIWar : MonoBehaviour
 			} else if (Enemy1 == 0) {
 				GOR.ISE.DBCR2 ("SELECT CityID,x_axis,y_axis FROM Map_update where CountryID= " + CouID);
 				SECity = 0;
+				float AI_Distance = 16500f;
 				while (GOR.ISE.dbReader2.Read ()) {
 					float CouX = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("x_axis"));
 					float CouY = GOR.ISE.dbReader2.GetFloat (GOR.ISE.dbReader2.GetOrdinal ("y_axis"));
-					float AI_Distance = 16500f;
 					Vector3 playerStart = new Vector3 (CouX, CouY, 0f);
 					if (CouEnemyRegion == 0) {
 						if (CAlliance == 0) {
@@ -434,7 +435,7 @@ public class AIWar : MonoBehaviour
 									GOR.ISE.DBCN ("UPDATE Country_update SET Enemy1=0 Where Enemy1 = " + Enemy1);
 								} else {
 									int multiplier = 1;
-									if (GOR.iCityArmysNum [0] < 1000) {
+									if (ecaa < 1000) {
 										multiplier = 100;
 									}
 									//Army
@@ -447,25 +448,25 @@ public class AIWar : MonoBehaviour
 									if (ECLoss_i / 200 * multiplier >= ecar) {
 										GOR.ISE.DBCN ("UPDATE Map_update SET Armor = 0 Where  CityID = " + Enemy1);
 									} else {
-										GOR.ISE.DBCN ("UPDATE Map_update SET Armor = Armor-" + ((long)ECLoss_i / 200) * multiplier + " Where  CityID = " + Enemy1);
+										GOR.ISE.DBCN ("UPDATE Map_update SET Armor = Armor-" + (long)(ECLoss_i / 200 * multiplier) + " Where  CityID = " + Enemy1);
 									}
 									//Fighter
 									if (ECLoss_i / 100 * multiplier >= ecaf) {
 										GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = 0 Where  CityID = " + Enemy1);
 									} else {
-										GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = Fighter-" + ((long)ECLoss_i / 100) * multiplier + " Where  CityID = " + Enemy1);
+										GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = Fighter-" + (long)(ECLoss_i / 100 * multiplier) + " Where  CityID = " + Enemy1);
 									}
 									//Warship
 									if (ECLoss_i / 1000 * multiplier >= ecan) {
 										GOR.ISE.DBCN ("UPDATE Map_update SET Warship = 0 Where  CityID = " + Enemy1);
 									} else {
-										GOR.ISE.DBCN ("UPDATE Map_update SET Warship = Warship-" + ((long)ECLoss_i / 1000) * multiplier + " Where  CityID = " + Enemy1);
+										GOR.ISE.DBCN ("UPDATE Map_update SET Warship = Warship-" + (long)(ECLoss_i / 1000 * multiplier) + " Where  CityID = " + Enemy1);
 									}
 									//Submarine
 									if (ECLoss_i / 1000 * multiplier >= ecas) {
 										GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = 0 Where  CityID = " + Enemy1);
 									} else {
-										GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = Submarine-" + ((long)ECLoss_i / 1000) * multiplier + " Where  CityID = " + Enemy1);
+										GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = Submarine-" + (long)(ECLoss_i / 1000 * multiplier) + " Where  CityID = " + Enemy1);
 									}
 									GOR.ISE.DBCN ("UPDATE Country_update SET Policy=5,LGDP=10,AGDP=10,IGDP=20,BGDP=20 where CountryID =" + ECouID +" and CountryID!="+GOR.iPlayerCountryID);
 								}
@@ -480,9 +481,9 @@ public class AIWar : MonoBehaviour
 							int newX = (int)(((EX - MapX) * 150 + MapX * Distance) * 0.05 / Distance);
 							int newY = (int)(((EY - MapY) * 150 + MapY * Distance) * 0.05 / Distance);
 
-							GOR.ISE.DBCN ("UPDATE MapArmy_update SET x_axis = ((" + EX + "-x_axis)*150+x_axis*"
-							+ Distance + ")/" + Distance + ",y_axis = ((" + EY + "-y_axis)*150+y_axis*"
-							+ Distance + ")/" + Distance + " Where ID =" + DTID);
+							GOR.ISE.DBCN ("UPDATE MapArmy_update SET x_axis = ((" + EX.ToString (CultureInfo.InvariantCulture) + "-x_axis)*150+x_axis*"
+							+ Distance.ToString (CultureInfo.InvariantCulture) + ")/" + Distance.ToString (CultureInfo.InvariantCulture) + ",y_axis = ((" + EY.ToString (CultureInfo.InvariantCulture) + "-y_axis)*150+y_axis*"
+							+ Distance.ToString (CultureInfo.InvariantCulture) + ")/" + Distance.ToString (CultureInfo.InvariantCulture) + " Where ID =" + DTID);
 							Color MColor = GOR.mapTopographic.GetPixel (newX, newY);
 							if (AS == "Army" || AS == "Armor") {
 								if (Math.Round (MColor.b) == 1) {
@@ -560,9 +561,9 @@ public class AIWar : MonoBehaviour
 							int pixelY = (int)(nrandomY * 0.05);
 
 							if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
-								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmy * 0.6) + ",0 ,"+ArmamentID[0]+","+(long)(ptArmy * 0.6)+")");
+								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmy * 0.6) + ",0 ,"+ArmamentID[0]+","+(long)(ptArmy * 0.6)+")");
 							} else {
-								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + "," +ArmamentID[0]+ "," + (long)(ptArmy * 0.6) + ",0"+")");
+								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + "," +ArmamentID[0]+ "," + (long)(ptArmy * 0.6) + ",0"+")");
 							}
 							GOR.ISE.DBCN ("UPDATE Map_update SET Army=" + (long)(ptArmy * 0.4) + " Where  CityID = " + CapitalCity);
 						}
@@ -573,11 +574,11 @@ public class AIWar : MonoBehaviour
 							int pixelY = (int)(nrandomY * 0.05);
 
 							if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
-								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmor * 0.5) + ",0 ,"+ArmamentID[1]+","+(long)(ptArmor * 0.5)+")");
+								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmor * 0.5) + ",0 ,"+ArmamentID[1]+","+(long)(ptArmor * 0.5)+")");
 							} else {
 								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + 
-									(aPx + UnityEngine.Random.Range (-45, 45)) + "," +
-									(aPy + UnityEngine.Random.Range (-45, 45)) + "," + CouID + "," + CapitalCity + "," +ArmamentID[1]+  "," + (long)(ptArmor * 0.5) + ",0"+")");
+									nrandomX.ToString (CultureInfo.InvariantCulture) + "," +
+									nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + "," +ArmamentID[1]+  "," + (long)(ptArmor * 0.5) + ",0"+")");
 							}
 							GOR.ISE.DBCN ("UPDATE Map_update SET Armor=" + (long)(ptArmor * 0.5) + " Where  CityID = " + CapitalCity);
 
@@ -592,9 +593,9 @@ public class AIWar : MonoBehaviour
 							int pixelY = (int)(nrandomY * 0.05);
 
 							if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
-								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + "," +ArmamentID[3]+ "," + (long)(ptWarship * 0.7) + ",0"+")");
+								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + "," +ArmamentID[3]+ "," + (long)(ptWarship * 0.7) + ",0"+")");
 							} else {
-								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",26," + (long)(ptWarship * 0.7) + ",0 ,"+ArmamentID[3]+","+(long)(ptWarship * 0.7)+")");
+								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + ",26," + (long)(ptWarship * 0.7) + ",0 ,"+ArmamentID[3]+","+(long)(ptWarship * 0.7)+")");
 							}
 							GOR.ISE.DBCN ("UPDATE Map_update SET Warship=" + (long)(ptWarship * 0.3) + " Where  CityID = " + CapitalCity);
 
@@ -610,9 +611,9 @@ public class AIWar : MonoBehaviour
 							int pixelY = (int)(nrandomY * 0.05);
 
 							if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
-								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + "," +ArmamentID[4]+ "," + (long)(ptSubmarine * 0.5) + ",0"+")");
+								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + "," +ArmamentID[4]+ "," + (long)(ptSubmarine * 0.5) + ",0"+")");
 							} else {
-								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",26," + (long)(ptSubmarine * 0.5) + ",0 ,"+ArmamentID[4]+","+(long)(ptSubmarine * 0.5)+")");
+								GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + ",26," + (long)(ptSubmarine * 0.5) + ",0 ,"+ArmamentID[4]+","+(long)(ptSubmarine * 0.5)+")");
 							}
 							GOR.ISE.DBCN ("UPDATE Map_update SET Submarine=" + (long)(ptSubmarine * 0.5) + " Where  CityID = " + CapitalCity);
 
@@ -627,9 +628,9 @@ public class AIWar : MonoBehaviour
 								int pixelY = (int)(nrandomY * 0.05);
 
 								if (Math.Round (GOR.mapTopographic.GetPixel (pixelX, pixelY).b) == 1) {
-									GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmy * 0.7) + ",0 ," +ArmamentID[0]+","+(long)(ptArmy * 0.7)+ ")");
+									GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + ",27," + (long)(ptArmy * 0.7) + ",0 ," +ArmamentID[0]+","+(long)(ptArmy * 0.7)+ ")");
 								} else {
-									GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX + "," + nrandomY + "," + CouID + "," + CapitalCity + "," +ArmamentID[0]+ "," + (long)(ptArmy * 0.7) + ",0"+ ")");
+									GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + nrandomX.ToString (CultureInfo.InvariantCulture) + "," + nrandomY.ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + "," +ArmamentID[0]+ "," + (long)(ptArmy * 0.7) + ",0"+ ")");
 								}
 								GOR.ISE.DBCN ("UPDATE Map_update SET Army=" + (long)(ptArmy * 0.3) + " Where  CityID = " + CapitalCity);
 							}
@@ -639,8 +640,8 @@ public class AIWar : MonoBehaviour
 					if (ptFighter > 2) {
 
 						GOR.ISE.DBCN ("INSERT INTO MapArmy_update (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + 
-							(aPx + UnityEngine.Random.Range (-45, 45)) + "," +
-							(aPy + UnityEngine.Random.Range (-45, 45)) + "," + CouID + "," + CapitalCity + "," + ArmamentID[2]+ "," + (long)(ptFighter * 0.8) + ",0"+ ")");
+							(aPx + UnityEngine.Random.Range (-45, 45)).ToString (CultureInfo.InvariantCulture) + "," +
+							(aPy + UnityEngine.Random.Range (-45, 45)).ToString (CultureInfo.InvariantCulture) + "," + CouID + "," + CapitalCity + "," + ArmamentID[2]+ "," + (long)(ptFighter * 0.8) + ",0"+ ")");
 						GOR.ISE.DBCN ("UPDATE Map_update SET Fighter=" + (long)(ptFighter * 0.2) + " Where  CityID = " + CapitalCity);
 					}
 
@@ -648,28 +649,28 @@ public class AIWar : MonoBehaviour
 					while (GOR.ISE.dbReader3.Read ()) {
 						int CityCID = GOR.ISE.dbReader3.GetInt16 (GOR.ISE.dbReader3.GetOrdinal ("CityID"));
 						ptArmy = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Army"));
-						if (ptArmy > 0 || ptArmy < 100000000) {
+						if (ptArmy > 0 && ptArmy < 100000000) {
 							GOR.ISE.DBCN ("UPDATE Map_update SET Army = Army+" + (long)(ptArmy * 0.25) + " Where  CityID = " + CapitalCity);
 							GOR.ISE.DBCN ("UPDATE Map_update SET Army = Army-" + (long)(ptArmy * 0.25) + " Where  CityID = " + CityCID);
 						}
 						ptArmor = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Armor"));
-						if (ptArmor > 0 || ptArmor < 10000000) {
+						if (ptArmor > 0 && ptArmor < 10000000) {
 							GOR.ISE.DBCN ("UPDATE Map_update SET Armor = Armor+" + (long)(ptArmor * 0.35) + " Where  CityID = " + CapitalCity);
 							GOR.ISE.DBCN ("UPDATE Map_update SET Armor = Armor-" + (long)(ptArmor * 0.35) + " Where  CityID = " + CityCID);
 						}
 						ptFighter = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Fighter"));
-						if (ptFighter > 0 || ptFighter < 10000000) {
+						if (ptFighter > 0 && ptFighter < 10000000) {
 							GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = Fighter+" + (long)(ptFighter * 0.8) + " Where  CityID = " + CapitalCity);
 							GOR.ISE.DBCN ("UPDATE Map_update SET Fighter = Fighter-" + (long)(ptFighter * 0.8) + " Where  CityID = " + CityCID);
 						}
 						if (aPlace == 2) {
 							ptWarship = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Warship"));
-							if (ptWarship > 0 || ptWarship < 1000000) {
+							if (ptWarship > 0 && ptWarship < 1000000) {
 								GOR.ISE.DBCN ("UPDATE Map_update SET Warship = Warship+" + (long)(ptWarship * 0.5) + " Where  CityID = " + CapitalCity);
 								GOR.ISE.DBCN ("UPDATE Map_update SET Warship = Warship-" + (long)(ptWarship * 0.5) + " Where  CityID = " + CityCID);
 							}
 							ptSubmarine = GOR.ISE.dbReader3.GetInt32 (GOR.ISE.dbReader3.GetOrdinal ("Submarine"));
-							if (ptSubmarine > 0 || ptSubmarine < 1000000) {
+							if (ptSubmarine > 0 && ptSubmarine < 1000000) {
 								GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = Submarine+" + (long)(ptSubmarine * 0.5) + " Where  CityID = " + CapitalCity);
 								GOR.ISE.DBCN ("UPDATE Map_update SET Submarine = Submarine-" + (long)(ptSubmarine * 0.5) + " Where  CityID = " + CityCID);
 							}

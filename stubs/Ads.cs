@@ -96,6 +96,10 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
         }
+
+        public void Destroy()
+        {
+        }
     }
 
     public class RewardBasedVideoAd

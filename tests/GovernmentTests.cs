@@ -288,12 +288,14 @@ public class GovernmentTests
         GOR gor = Game.NewGame("Dovland");
         gor.ISE.DBCN("UPDATE Map_Mode0 SET CountryID=4 WHERE CountryID=5");
         gor.ISE.DBCN("DELETE FROM Country_Mode0 WHERE CountryID=5");
+        // A name with an apostrophe.
+        gor.ISE.DBCN("UPDATE Country_Source SET CountryN0='Esk''mark' WHERE CountryID=5");
         GUIAlliance a = Scenes.Get<GUIAlliance>();
         a.CountryList();
-        Game.Choose(a.dropdown_country, "Eskmark");
+        Game.Choose(a.dropdown_country, "Esk'mark");
         a.CountryListSelect();
         a.ColoniesRenew();
-        Assert.Equal(4, Game.Long("SELECT Dominions FROM Country_Mode0 WHERE CountryID=5"));
+        Assert.Equal("4 Esk'mark", Game.Scalar("SELECT Dominions||' '||CountryN0 FROM Country_Mode0 WHERE CountryID=5"));
         Assert.Equal(3, Game.Long("SELECT count(*) FROM Map_Mode0 WHERE CountryID=5 AND Recruit=1"));
         Assert.Equal(gor.LangSystem.ColonysResumeSuccess[0], gor.text_msg.text);
         Assert.Single(a.dropdown_country.options);
@@ -303,8 +305,8 @@ public class GovernmentTests
         gor.text_msg.text = string.Empty;
         c.SetEnemyRegion();
         Assert.Equal(string.Empty, gor.text_msg.text);
-        Assert.Equal(new[] { "", "Arvland", "Eskmark" }, c.dropdown_country.options.ConvertAll(o => o.text));
-        Game.Choose(c.dropdown_country, "Eskmark");
+        Assert.Equal(new[] { "", "Arvland", "Esk'mark" }, c.dropdown_country.options.ConvertAll(o => o.text));
+        Game.Choose(c.dropdown_country, "Esk'mark");
         c.CountryListSelect(0);
         Game.Choose(c.dropdown_enemyRegion, "Istrania");
         c.CountryListSelect(1);
@@ -313,7 +315,7 @@ public class GovernmentTests
         Assert.Equal(9, Game.Long("SELECT EnemyRegion FROM Country_Mode0 WHERE CountryID=5 AND Policy=5"));
 
         c.RegionList();
-        Game.Choose(c.dropdown_country, "Eskmark");
+        Game.Choose(c.dropdown_country, "Esk'mark");
         c.CountryListSelect(0);
         Assert.Equal("Istrania", c.dropdown_enemyRegion.captionText.text);
         Game.Choose(c.dropdown_enemyRegion, "None");
@@ -324,7 +326,7 @@ public class GovernmentTests
         c.RegionList();
         Game.Choose(c.dropdown_enemyRegion, "Istrania");
         c.CountryListSelect(1);
-        Game.Choose(c.dropdown_country, "Eskmark");
+        Game.Choose(c.dropdown_country, "Esk'mark");
         c.CountryListSelect(0);
         Assert.Equal(string.Empty, c.dropdown_enemyRegion.captionText.text);
         c.SetEnemyRegion();

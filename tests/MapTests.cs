@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -191,6 +192,8 @@ public class MapTests
     public void DeployFromACityWholeOrPart()
     {
         GOR gor = Game.NewGame("Dovland");
+        // A system whose decimal separator is a comma: the army's position still reaches the save.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GUIMapBuild b = gor.GUIMapBuild;
         GUIArmyAct act = Scenes.Get<GUIArmyAct>();
         Click("8");
@@ -198,7 +201,7 @@ public class MapTests
         b.ToggleArmyTransportAdd(0);
         b.CityArmyMoveRangeRaderShow();
         Assert.Equal(1, gor.iMapMode);
-        Dbl(2900, 1680);
+        Dbl(2900.25f, 1680);
         Assert.True(gor.btn_actEditDBlclickTrue.activeSelf);
         act.ExeDblclick();
         Assert.Equal(0, Game.Long("SELECT Army FROM Map_Mode0 WHERE CityID=8"));
@@ -221,6 +224,7 @@ public class MapTests
     public void TransportsCarryEachTypeOnLandOrSea()
     {
         GOR gor = Game.NewGame("Helania");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GUIMapBuild b = gor.GUIMapBuild;
         GUIArmyAct act = Scenes.Get<GUIArmyAct>();
         Click("119");
@@ -230,7 +234,7 @@ public class MapTests
         b.slider_TransportArmamet[0].value = 1000;
         Assert.Equal("Total：1206", b.text_TransportTotalNumber.text);
         b.CityArmyTransportRangeRaderShow();
-        Dbl(8220, 5314);
+        Dbl(8220.25f, 5314);
         act.ExeDblclick();
         Assert.Equal("27 1206 1 1000 16 206", Game.Scalar("SELECT ArmamentID||' '||Number||' '||TID0||' '||TNum0||' '||TID1||' '||TNum1 FROM MapArmy_Mode0 WHERE CityID=119 AND ArmamentID>25"));
         Assert.Equal("57346 0", Game.Scalar("SELECT Army||' '||Warship FROM Map_Mode0 WHERE CityID=119"));
@@ -279,13 +283,14 @@ public class MapTests
     public void CommandAnArmyMoveStandbyOrCancel()
     {
         GOR gor = Game.NewGame("Dovland");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GUIArmyAct act = Scenes.Get<GUIArmyAct>();
         Click("1001", false);
         Assert.Equal(2, gor.iMapMode);
         Assert.True(gor.sp_rangeRader.activeSelf);
         Dbl(2800, 1800);
         Assert.Equal(gor.LangSystem.ArmyMNoWay[0], gor.text_msg.text);
-        Dbl(2800, 1640);
+        Dbl(2800.25f, 1640);
         Assert.True(gor.btn_actEditDBlclickTrue.activeSelf);
         act.ExeDblclick();
         Assert.Equal("2800 1640 1", Game.Scalar("SELECT CAST(round(x_axis) AS INT)||' '||CAST(round(y_axis) AS INT)||' '||Action FROM MapArmy_Mode0 WHERE ID=1001"));
@@ -340,6 +345,13 @@ public class MapTests
         Click("12");
         Assert.Equal(gor.LangSystem.ArmyMNoWay[0], gor.text_msg.text);
         Assert.False(gor.btn_actEditClickTrue.activeSelf);
+        // In no alliance, still no attack on its own dominion.
+        Sql("UPDATE Country_Mode0 SET Alliance=0 WHERE CountryID=4");
+        Sql("UPDATE Country_Mode0 SET Dominions=4 WHERE CountryID=5");
+        Click("10");
+        Assert.False(gor.btn_actEditClickTrue.activeSelf);
+        Sql("UPDATE Country_Mode0 SET Alliance=1 WHERE CountryID=4");
+        Sql("UPDATE Country_Mode0 SET Dominions=0 WHERE CountryID=5");
         Click("10");
         Assert.Equal("Attack", gor.text_actEditClickTrue.text);
         Random.InitState(3);
@@ -347,6 +359,17 @@ public class MapTests
         Assert.True(Game.Long("SELECT Army FROM Map_Mode0 WHERE CityID=10") < 21189);
         Assert.True(Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=1001 AND Action=1") < 12000);
         Assert.Equal(5, Game.Long("SELECT Policy FROM Country_Mode0 WHERE CountryID=5"));
+        // Under 1000 infantry the other losses count a hundredfold, a small loss too.
+        Sql("UPDATE Map_Mode0 SET Army=500,Armor=1000,Fighter=0,Warship=0,Submarine=0 WHERE CityID=10");
+        Sql("UPDATE MapArmy_Mode0 SET Action=0,Number=2000 WHERE ID=1001");
+        gor.MAP.ReBuildMap();
+        Click("1001", false);
+        Click("10");
+        Random.InitState(3);
+        act.ExeClick();
+        long loss = -long.Parse(gor.textBeSelectArmyLoass.text);
+        Assert.InRange(loss, 1, 199);
+        Assert.Equal(1000 - loss / 2, Game.Long("SELECT Armor FROM Map_Mode0 WHERE CityID=10"));
         // Eskmark down to its last, weak city: taken, and the country is gone.
         Sql("UPDATE Map_Mode0 SET CountryID=4 WHERE CountryID=5 AND CityID!=10");
         Sql("UPDATE Map_Mode0 SET Army=10,Armor=0,Fighter=0 WHERE CityID=10");
@@ -360,6 +383,14 @@ public class MapTests
         Assert.Equal("4 1 0", Game.Scalar("SELECT CountryID||' '||Alliance||' '||Army FROM Map_Mode0 WHERE CityID=10"));
         Assert.Equal(0, Game.Long("SELECT count(*) FROM Country_Mode0 WHERE CountryID=5"));
         Assert.Equal("flag 4", Icon("10").transform.GetChild(1).GetComponent<SpriteRenderer>().sprite.name);
+        // Across the map's edge: a city just past it is in reach.
+        Sql("UPDATE Map_Mode0 SET x_axis=40 WHERE CityID=10");
+        Sql("UPDATE MapArmy_Mode0 SET Action=0,x_axis=16364,y_axis=(SELECT y_axis FROM Map_Mode0 WHERE CityID=10) WHERE ID=1001");
+        gor.MAP.fMapX = 20;
+        gor.MAP.ReBuildMap();
+        Click("1001", false);
+        Click("10");
+        Assert.Equal("Garrison", gor.text_actEditClickTrue.text);
     }
 
     [Fact]
@@ -385,5 +416,13 @@ public class MapTests
         act.ExeClick();
         Assert.Equal(0, Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE ID=1004"));
         Assert.Null(Icon("1004", false));
+        // Across the map's edge: an army just past it is in reach.
+        Sql("UPDATE MapArmy_Mode0 SET Action=0,x_axis=16364,y_axis=1530 WHERE ID=1001");
+        Sql("UPDATE MapArmy_Mode0 SET x_axis=40,y_axis=1530 WHERE ID=1003");
+        gor.MAP.fMapX = 20;
+        gor.MAP.ReBuildMap();
+        Click("1001", false);
+        Click("1003", false);
+        Assert.True(gor.btn_actEditClickTrue.activeSelf);
     }
 }

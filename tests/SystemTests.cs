@@ -1,4 +1,5 @@
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -61,6 +62,8 @@ public class SystemTests
         float x = gor.MAP.fMapX;
         float y = gor.MAP.fMapY;
         Assert.NotEqual(8467.709f, x);
+        // A system whose decimal separator is a comma: the position is kept all the same.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         gor.Observe.ObserveUIData();
         gor.SYS.LoadMenu(1);
         gor = LoadSlot(2);

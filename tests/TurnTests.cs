@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -49,31 +50,39 @@ public class TurnTests
         Assert.True(Game.Long("SELECT Money FROM Country_Mode0 WHERE CountryID=9") < 810198);
         Assert.True(Game.Long("SELECT Number FROM MapArmy_Mode0 WHERE ID=1003") < 15000);
         Assert.True(Game.Long("SELECT count(*) FROM MapArmy_Mode0") > 8);
-        Assert.Contains("Istrania Attack Helistan Gralmoor City", Rows(gor));
+        Assert.Contains("Istrania Attack Helistan Elmbridge City", Rows(gor));
+        // Elmbridge, with its thousands of infantry, loses fighters at a hundredth of the infantry loss.
+        Assert.True(Game.Long("SELECT Fighter FROM Map_Mode0 WHERE CityID=13") > 0);
         Assert.False(gor.ui_msgPolicyInfo.activeSelf);
         Assert.False(gor.goColFullScreen.activeSelf);
         Assert.False(gor.ui_gameOver.activeSelf || gor.ui_gameWin.activeSelf);
         Assert.Equal(0, Game.Long("SELECT count(*) FROM Country_update WHERE Money != (SELECT Money FROM Country_Mode0 m WHERE m.CountryID=Country_update.CountryID)"));
     }
 
-    // An undefended city falls to the attacker; its owner, left without a city, is removed;
-    // the attacker, left without an army, raises new ones from the nearest city.
+    // The nearest enemy city of all the attacker's cities is the target; undefended, it falls;
+    // its owner, left without a city, is removed; the attacker, left without an army, raises new ones from the nearest city
+    // and draws troops there from its other cities, but none from a city holding more than the cap.
+    // On a system whose decimal separator is a comma.
     [Fact]
     public void AnUndefendedCityIsTakenAndItsLastOwnerRemoved()
     {
         GOR gor = Game.NewGame("Dovland");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Random.InitState(7);
-        gor.ISE.DBCN("UPDATE Map_Mode0 SET Army=0,Armor=0,Fighter=0,Warship=0,Submarine=0,Recruit=0 WHERE CityID=15");
-        gor.ISE.DBCN("UPDATE Map_Mode0 SET CountryID=5 WHERE CountryID=8 AND CityID!=15");
+        gor.ISE.DBCN("UPDATE Map_Mode0 SET Army=200000000 WHERE CityID=16");
+        gor.ISE.DBCN("UPDATE Map_Mode0 SET Army=0,Armor=0,Fighter=0,Warship=0,Submarine=0,Recruit=0,y_axis=1400.5 WHERE CityID=13");
+        gor.ISE.DBCN("UPDATE Map_Mode0 SET CountryID=5 WHERE CountryID=8 AND CityID!=13");
 
         EndMonth(gor);
 
-        Assert.Equal(9, Game.Long("SELECT CountryID FROM Map_Mode0 WHERE CityID=15"));
-        Assert.Equal(2, Game.Long("SELECT Alliance FROM Map_Mode0 WHERE CityID=15"));
-        Assert.True(Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE CountryID=9 AND CityID=15") > 0);
+        Assert.Equal(9, Game.Long("SELECT CountryID FROM Map_Mode0 WHERE CityID=13"));
+        Assert.Equal(2, Game.Long("SELECT Alliance FROM Map_Mode0 WHERE CityID=13"));
+        Assert.True(Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE CountryID=9 AND CityID=13") > 0);
         Assert.Equal(0, Game.Long("SELECT count(*) FROM MapArmy_Mode0 WHERE ID=1003 OR CountryID=8"));
         Assert.Equal(0, Game.Long("SELECT count(*) FROM Country_Mode0 WHERE CountryID=8"));
-        Assert.Contains("Istrania Attack Helistan Gralmoor City,taken", Rows(gor));
+        Assert.Contains("Istrania Attack Helistan Elmbridge City,taken", Rows(gor));
+        Assert.True(Game.Long("SELECT Army FROM Map_Mode0 WHERE CityID=16") >= 200000000);
+        Assert.True(Game.Long("SELECT Army FROM Map_Mode0 WHERE CityID=17") < Game.Long("SELECT Army FROM Map_Source WHERE CityID=17"));
     }
 
     // The player without a city loses; no rival left wins; a finished game starts no turn.
@@ -117,11 +126,12 @@ public class TurnTests
         Assert.True(Scenes.Get<GOR>().ui_gameOver.activeSelf);
     }
 
-    // In observe mode one month follows another until the observer stops them.
+    // In observe mode one month follows another until the observer stops them; on a system whose decimal separator is a comma.
     [Fact]
     public void ObserveModeRunsMonthAfterMonthUntilStopped()
     {
         IniStart ini = Game.Start();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         ini.NewGame(2);
         ini.LoadScene();
         Assert.Equal("Main", Scenes.Follow());
@@ -189,6 +199,8 @@ public class TurnTests
         long cities = Game.Long("SELECT count(*) FROM Map_Source");
         ed.DataBuildAdd();
         Assert.Equal(cities, Game.Long("SELECT count(*) FROM Map_Source"));
+        Assert.Equal("NewCity", ed.goNewCity.name);
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         ed.Warship.text = "0";
         ed.DataBuildAdd();
         Assert.Equal("4|2|2|5000|2884.6667", Game.Scalar("SELECT CountryID||'|'||Type||'|'||Place||'|'||Army||'|'||x_axis FROM Map_Source WHERE CityName0='Newport'"));

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Mono.Data.Sqlite;
+using System.Globalization;
 
 public class EditGameCity : MonoBehaviour
 {
@@ -91,14 +92,14 @@ public class EditGameCity : MonoBehaviour
     {
         if (Bld_Pos.text != string.Empty && CountryID.value != 0 && CityName0.text != string.Empty && CityName1.text != string.Empty && CityName2.text != string.Empty && Livelihood.text != string.Empty && Agriculture.text != string.Empty && Industry.text != string.Empty && Business.text != string.Empty && Army.text != string.Empty && Fighter.text != string.Empty && Warship.text != string.Empty)
         {
-            GOR.ISE.DBCN("INSERT INTO Map_Source (x_axis,y_axis,CountryID,CityName0,CityName1,CityName2,Capital,Type,Place,Livelihood,Agriculture,Industry,Business,Army,Fighter,Warship,Recruit) VALUES (" + mux + "," + muy + "," + CountryID.value + ",'" + SqlText(CityName0.text) + "','" + SqlText(CityName1.text) + "','" + SqlText(CityName2.text) + "'," + Capital.value + "," + (BuildType.value + 1) + "," + (Place.value + 1) + ",'" + SqlText(Livelihood.text) + "','" + SqlText(Agriculture.text) + "','" + SqlText(Industry.text) + "','" + SqlText(Business.text) + "','" + SqlText(Army.text) + "','" + SqlText(Fighter.text) + "','" + SqlText(Warship.text) + "'," + Recruit.value + ")");
-            GOR.ISE.DBCN("INSERT INTO Map_Mode" + GOR.iGameMode + " (x_axis,y_axis,CountryID,CityName0,CityName1,CityName2,Capital,Type,Place,Livelihood,Agriculture,Industry,Business,Army,Fighter,Warship,Recruit) VALUES (" + mux + "," + muy + "," + CountryID.value + ",'" + SqlText(CityName0.text) + "','" + SqlText(CityName1.text) + "','" + SqlText(CityName2.text) + "'," + Capital.value + "," + (BuildType.value + 1) + "," + (Place.value + 1) + ",'" + SqlText(Livelihood.text) + "','" + SqlText(Agriculture.text) + "','" + SqlText(Industry.text) + "','" + SqlText(Business.text) + "','" + SqlText(Army.text) + "','" + SqlText(Fighter.text) + "','" + SqlText(Warship.text) + "'," + Recruit.value + ")");
+            GOR.ISE.DBCN("INSERT INTO Map_Source (x_axis,y_axis,CountryID,CityName0,CityName1,CityName2,Capital,Type,Place,Livelihood,Agriculture,Industry,Business,Army,Fighter,Warship,Recruit) VALUES (" + mux.ToString(CultureInfo.InvariantCulture) + "," + muy.ToString(CultureInfo.InvariantCulture) + "," + CountryID.value + ",'" + SqlText(CityName0.text) + "','" + SqlText(CityName1.text) + "','" + SqlText(CityName2.text) + "'," + Capital.value + "," + (BuildType.value + 1) + "," + (Place.value + 1) + ",'" + SqlText(Livelihood.text) + "','" + SqlText(Agriculture.text) + "','" + SqlText(Industry.text) + "','" + SqlText(Business.text) + "','" + SqlText(Army.text) + "','" + SqlText(Fighter.text) + "','" + SqlText(Warship.text) + "'," + Recruit.value + ")");
+            GOR.ISE.DBCN("INSERT INTO Map_Mode" + GOR.iGameMode + " (x_axis,y_axis,CountryID,CityName0,CityName1,CityName2,Capital,Type,Place,Livelihood,Agriculture,Industry,Business,Army,Fighter,Warship,Recruit) VALUES (" + mux.ToString(CultureInfo.InvariantCulture) + "," + muy.ToString(CultureInfo.InvariantCulture) + "," + CountryID.value + ",'" + SqlText(CityName0.text) + "','" + SqlText(CityName1.text) + "','" + SqlText(CityName2.text) + "'," + Capital.value + "," + (BuildType.value + 1) + "," + (Place.value + 1) + ",'" + SqlText(Livelihood.text) + "','" + SqlText(Agriculture.text) + "','" + SqlText(Industry.text) + "','" + SqlText(Business.text) + "','" + SqlText(Army.text) + "','" + SqlText(Fighter.text) + "','" + SqlText(Warship.text) + "'," + Recruit.value + ")");
+            goNewCity = null;
         }
         else
         {
 
         }
-        goNewCity = null;
     }
 
     public void DataCountryAdd()

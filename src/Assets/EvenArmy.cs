@@ -88,9 +88,11 @@ public class EvenArmy : MonoBehaviour
         GOR.vBeSelectArmy = new Vector3(mux, muy, 0);
 
         Vector3 vOutLeftPoint = new Vector3(GOR.vBeSelectArmy.x - 16384, GOR.vBeSelectArmy.y, 0);
+        Vector3 vOutRightPoint = new Vector3(GOR.vBeSelectArmy.x + 16384, GOR.vBeSelectArmy.y, 0);
         float fDistance = Vector3.Distance(GOR.vSelectArmy, GOR.vBeSelectArmy) / 100;
         float lfDistance = Vector3.Distance(GOR.vSelectArmy, vOutLeftPoint) / 100;
-        if(fDistance> GOR.g_fRadeRange && lfDistance> GOR.g_fRadeRange)
+        float rfDistance = Vector3.Distance(GOR.vSelectArmy, vOutRightPoint) / 100;
+        if(fDistance> GOR.g_fRadeRange && lfDistance> GOR.g_fRadeRange && rfDistance> GOR.g_fRadeRange)
         {
             GOR.btn_actEditDBlclickTrue.SetActive(false);
             GOR.text_msg.text= GOR.LangSystem.ArmyMNoWay[GOR.iL];

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Data;
+using System.Globalization;
 
 public class AIOperation : MonoBehaviour
 {
@@ -109,11 +110,11 @@ public class AIOperation : MonoBehaviour
                         case 0:
                         case 1:
                         case 2:
-                            GOR.ISE.DBCN("UPDATE Map_update SET " + GOR.sServices[k] + "=Cast((" + GOR.sServices[k] + "+" + AIIndex[k] + "*" + Production + ") as int) where CountryID =" + CountryID + "  and Recruit=1");
+                            GOR.ISE.DBCN("UPDATE Map_update SET " + GOR.sServices[k] + "=Cast((" + GOR.sServices[k] + "+" + AIIndex[k] + "*" + Production.ToString(CultureInfo.InvariantCulture) + ") as int) where CountryID =" + CountryID + "  and Recruit=1");
                             break;
                         case 3:
                         case 4:
-                            GOR.ISE.DBCN("UPDATE Map_update SET " + GOR.sServices[k] + "=Cast((" + GOR.sServices[k] + "+" + AIIndex[k] + "*" + Production + ") as int) where CountryID =" + CountryID + " and Recruit=1 and Place=2");
+                            GOR.ISE.DBCN("UPDATE Map_update SET " + GOR.sServices[k] + "=Cast((" + GOR.sServices[k] + "+" + AIIndex[k] + "*" + Production.ToString(CultureInfo.InvariantCulture) + ") as int) where CountryID =" + CountryID + " and Recruit=1 and Place=2");
                             break;
                     }
 

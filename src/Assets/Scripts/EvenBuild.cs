@@ -208,11 +208,13 @@ public class EvenBuild : MonoBehaviour
 
 		//邊界檢查準備
 		Vector3 vOutLeftPoint = new Vector3(selectCityX - 16384, selectCityY, 0);
+		Vector3 vOutRightPoint = new Vector3(selectCityX + 16384, selectCityY, 0);
 		//左邊界點距離
 		float fDistance = Vector3.Distance(GOR.vSelectCity, GOR.vSelectArmy) / 100;
 		float lfDistance = Vector3.Distance(vOutLeftPoint, GOR.vSelectArmy) / 100;
+		float rfDistance = Vector3.Distance(vOutRightPoint, GOR.vSelectArmy) / 100;
 
-		if (fDistance > GOR.g_fRadeRange && lfDistance > GOR.g_fRadeRange)
+		if (fDistance > GOR.g_fRadeRange && lfDistance > GOR.g_fRadeRange && rfDistance > GOR.g_fRadeRange)
 		{//判斷 軍隊直線要走的距離 > 軍隊總共可移動的距離	
 		 //顯示提示視窗文字
 			GOR.btn_actEditDBlclickTrue.SetActive(false);
@@ -247,8 +249,8 @@ public class EvenBuild : MonoBehaviour
 				GOR.iArmyActType = 1;
 				//駐屯城市
 			}
-			else if (iPlayerAlliance == 0 ||
-				(iPlayerAlliance != iSelectAlliance && iPlayerDominions != GOR.iSelectCountryID && iSelectDominions != GOR.iPlayerCountryID)
+			else if ((iPlayerAlliance == 0 || iPlayerAlliance != iSelectAlliance) &&
+				iPlayerDominions != GOR.iSelectCountryID && iSelectDominions != GOR.iPlayerCountryID
 				)
 			{
 				GOR.btn_actEditClickTrue.SetActive(true);

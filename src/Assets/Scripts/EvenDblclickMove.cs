@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class EvenDblclickMove : MonoBehaviour
 {
@@ -256,8 +257,8 @@ public class EvenDblclickMove : MonoBehaviour
 		float fSYaxis = GOR.fSelectYaxis + 20;
 		float fBYaxis = GOR.fSelectYaxis - 20;
 
-		GOR.ISE.DBCR("SELECT x_axis FROM Map_Mode" + GOR.iGameMode + " Where " + fSXaxis + ">x_axis and x_axis>" + fBXaxis + " and " + fSYaxis + ">y_axis and y_axis>" + fBYaxis + " limit 1");
-		GOR.ISE.DBCR2("SELECT x_axis FROM MapArmy_Mode" + GOR.iGameMode + " Where " + fSXaxis + ">x_axis and x_axis>" + fBXaxis + " and " + fSYaxis + ">y_axis and y_axis>" + fBYaxis + " limit 1");
+		GOR.ISE.DBCR("SELECT x_axis FROM Map_Mode" + GOR.iGameMode + " Where " + fSXaxis.ToString(CultureInfo.InvariantCulture) + ">x_axis and x_axis>" + fBXaxis.ToString(CultureInfo.InvariantCulture) + " and " + fSYaxis.ToString(CultureInfo.InvariantCulture) + ">y_axis and y_axis>" + fBYaxis.ToString(CultureInfo.InvariantCulture) + " limit 1");
+		GOR.ISE.DBCR2("SELECT x_axis FROM MapArmy_Mode" + GOR.iGameMode + " Where " + fSXaxis.ToString(CultureInfo.InvariantCulture) + ">x_axis and x_axis>" + fBXaxis.ToString(CultureInfo.InvariantCulture) + " and " + fSYaxis.ToString(CultureInfo.InvariantCulture) + ">y_axis and y_axis>" + fBYaxis.ToString(CultureInfo.InvariantCulture) + " limit 1");
 
 		if (GOR.ISE.dbReader.Read() || GOR.ISE.dbReader2.Read())
 		{//如果 有則顯示隊伍無法打帶目標城市附近

@@ -262,7 +262,6 @@ public class GUIAlliance : MonoBehaviour
 			string CountryN10=GOR.ISE.dbReader["CountryN10"].ToString().Replace("'","''");
 			string CountryN11=GOR.ISE.dbReader["CountryN11"].ToString().Replace("'","''");
 			string CountryN12=GOR.ISE.dbReader["CountryN12"].ToString().Replace("'","''");
-			CountryN0=CountryN0.Replace("'","''");
 			int iColorR=GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("ColorR"));
 			int iColorG=GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("ColorG"));
 			int iColorB=GOR.ISE.dbReader.GetInt16(GOR.ISE.dbReader.GetOrdinal("ColorB"));

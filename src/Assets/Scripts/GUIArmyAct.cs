@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 public class GUIArmyAct : MonoBehaviour
 {
@@ -29,7 +30,7 @@ public class GUIArmyAct : MonoBehaviour
 						" where CityID = ",
 						this.GOR.iSelectCityID
 					}));
-					this.GOR.ISE.DBCN("INSERT INTO MapArmy_Mode" + this.GOR.iGameMode + " (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + this.GOR.fSelectXaxis + "," + this.GOR.fSelectYaxis + "," + this.GOR.iPlayerCountryID + "," + this.GOR.iSelectCityID + "," + this.GOR.iSelectArmamentID + "," + this.GOR.iSelectArmyNum + ",1 )");
+					this.GOR.ISE.DBCN("INSERT INTO MapArmy_Mode" + this.GOR.iGameMode + " (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action) VALUES (" + this.GOR.fSelectXaxis.ToString(CultureInfo.InvariantCulture) + "," + this.GOR.fSelectYaxis.ToString(CultureInfo.InvariantCulture) + "," + this.GOR.iPlayerCountryID + "," + this.GOR.iSelectCityID + "," + this.GOR.iSelectArmamentID + "," + this.GOR.iSelectArmyNum + ",1 )");
 				}
 				else
 				{
@@ -59,9 +60,9 @@ public class GUIArmyAct : MonoBehaviour
 						"INSERT INTO MapArmy_Mode",
 						this.GOR.iGameMode,
 						" (x_axis,y_axis,CountryID,CityID,ArmamentID,Number,Action,TID0,TNum0,TID1,TNum1,TID2,TNum2,TID3,TNum3,TID4,TNum4) VALUES (",
-						this.GOR.fSelectXaxis,
+						this.GOR.fSelectXaxis.ToString(CultureInfo.InvariantCulture),
 						",",
-						this.GOR.fSelectYaxis,
+						this.GOR.fSelectYaxis.ToString(CultureInfo.InvariantCulture),
 						",",
 						this.GOR.iPlayerCountryID,
 						",",
@@ -105,9 +106,9 @@ public class GUIArmyAct : MonoBehaviour
 					"UPDATE MapArmy_Mode",
 					this.GOR.iGameMode,
 					" SET x_axis = ",
-					xAxis,
+					xAxis.ToString(CultureInfo.InvariantCulture),
 					",y_axis = ",
-					this.GOR.fSelectYaxis,
+					this.GOR.fSelectYaxis.ToString(CultureInfo.InvariantCulture),
 					",Action = 1 where ID = ",
 					this.GOR.iSelectArmyID
 				}));
@@ -395,7 +396,7 @@ public class GUIArmyAct : MonoBehaviour
 						"UPDATE Map_Mode",
 						this.GOR.iGameMode,
 						" SET Armor = Armor-",
-						(long)defenderLoss / 200L * (long)multiplier,
+						(long)(defenderLoss / 200.0 * multiplier),
 						" Where  CityID = ",
 						this.GOR.iSelectCityID
 					}));
@@ -411,7 +412,7 @@ public class GUIArmyAct : MonoBehaviour
 						"UPDATE Map_Mode",
 						this.GOR.iGameMode,
 						" SET Fighter = Fighter-",
-						(long)defenderLoss / 100L * (long)multiplier,
+						(long)(defenderLoss / 100.0 * multiplier),
 						" Where  CityID = ",
 						this.GOR.iSelectCityID
 					}));
@@ -427,7 +428,7 @@ public class GUIArmyAct : MonoBehaviour
 						"UPDATE Map_Mode",
 						this.GOR.iGameMode,
 						" SET Warship = Warship-",
-						(long)defenderLoss / 1000L * (long)multiplier,
+						(long)(defenderLoss / 1000.0 * multiplier),
 						" Where  CityID = ",
 						this.GOR.iSelectCityID
 					}));
@@ -443,7 +444,7 @@ public class GUIArmyAct : MonoBehaviour
 						"UPDATE Map_Mode",
 						this.GOR.iGameMode,
 						" SET Submarine = Submarine-",
-						(long)defenderLoss / 1000L * (long)multiplier,
+						(long)(defenderLoss / 1000.0 * multiplier),
 						" Where  CityID = ",
 						this.GOR.iSelectCityID
 					}));

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class Observe : MonoBehaviour {
     public GOR GOR;
@@ -39,7 +40,7 @@ public class Observe : MonoBehaviour {
     {
         if (GOR.iGameMode == 2)
         {
-            GOR.ISE.DBCN("UPDATE System SET x_axis =  " + GOR.MAP.fMapX + ",y_axis= " + GOR.MAP.fMapY + " where ModeID = 2");
+            GOR.ISE.DBCN("UPDATE System SET x_axis =  " + GOR.MAP.fMapX.ToString(CultureInfo.InvariantCulture) + ",y_axis= " + GOR.MAP.fMapY.ToString(CultureInfo.InvariantCulture) + " where ModeID = 2");
         }
     }
     #endregion

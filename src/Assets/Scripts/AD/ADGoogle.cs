@@ -59,6 +59,7 @@ public class ADGoogle : MonoBehaviour
 
     public void HandleOnAdClosed(object sender, EventArgs args)
     {
+        interstitial.Destroy();
         RequestInterstitial();
     }
 
@@ -107,6 +108,7 @@ public class ADGoogle : MonoBehaviour
 
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
+        rewardBasedVideo.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
         RequestRewardBasedVideo();
     }
 }
